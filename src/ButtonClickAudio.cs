@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ButtonClickAudio : MonoBehaviour
+{
+    private void Start()
+    {
+        // Requires a Button on the same object; without one, Start throws.
+        Button b = GetComponent<Button>();
+        b.onClick.AddListener(PlayClickAudio);
+    }
+
+    private void PlayClickAudio()
+    {
+        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.buttonClick);
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class EnvironmentManager : SingletonBehaviour<EnvironmentManager> {
+    public GameObject[] m_environments;
+
+    public Transform m_light;
+
+    ExtraPlanet[] m_extraPlanets;
+
+    /// <summary>
+    /// Enables exactly one environment picked at random; the array must not be empty or indexing
+    /// fails.
+    /// </summary>
+    private void Start() {
+        int maxEnvironments = m_environments.Length;
+        int randEnvior = Random.Range(0, maxEnvironments);
+
+        for (int i = 0; i < m_environments.Length; ++i) {
+            m_environments[i].SetActive(false);
+        }
+
+        m_environments[randEnvior].SetActive(true);
+
+        // Collected once here, so extra planets created later are not placed by SetExtraPlanets.
+        m_extraPlanets = FindObjectsOfType<ExtraPlanet>();
+    }
+
+    public void SetMarsLight() {
+        Vector3 temp = new Vector3(-37f, 63f, 13f);
+        m_light.eulerAngles = temp;
+    }
+
+    public void SetExtraPlanets() {
+        for(int i = 0; i < m_extraPlanets.Length; ++i) {
+            m_extraPlanets[i].Place();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Animation-event targets for the spinner, so clips can trigger sounds without holding
+/// AudioManager references.
+/// </summary>
+public class GachaAudioProxy : MonoBehaviour 
+{
+    public void PlayAudio()
+    {
+        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.gachaScrollTick, 0.6f);
+    }
+
+    public void PlayEnd()
+    {
+        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.stopGacha, 0.6f);
+    }
+
+    public void PlayReward()
+    {
+        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.gachaWin, 0.65f);
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Pauses only during flight or countdown by freezing timeScale and input; it also pauses when the
+/// app is paused.
+/// </summary>
+public class PauseDialog : MonoBehaviour 
+{
+    public GameObject m_content;
+    public GameObject m_pauseButton;
+
+    void OnEnable()
+    {
+        TimeManager.OnApplicationPaused += Pause;
+    }
+
+    void OnDisable()
+    {
+        TimeManager.OnApplicationPaused -= Pause;
+    }
+
+    public void Pause()
+    {
+        if (GameManager.State == GameState.Flying || GameManager.State == GameState.InCountdown)
+        {
+            UserInput.SetInput(false);
+            m_content.SetActive(true);
+            Time.timeScale = 0;
+            // Back then toggles: Unpause sets it back to Pause.
+            SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Unpause;
+        }
+    }
+
+    public void Unpause()
+    {
+        UserInput.SetInput(true);
+        m_content.SetActive(false);
+        Time.timeScale = 1;
+        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Pause;
+    }
+
+    void Update()
+    {
+        // Checked every frame so the pause button follows the game state without events.
+        var enablePause = GameManager.State == GameState.Flying || GameManager.State == GameState.InCountdown;
+        m_pauseButton.SetActive(enablePause);
+    }
+}

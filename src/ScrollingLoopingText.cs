@@ -1,0 +1,76 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Scrolls one randomly chosen child text upward in a loop, with a clone just below it so the gap
+/// never shows.
+/// </summary>
+public class ScrollingLoopingText : MonoBehaviour
+{
+    private RectTransform m_text;
+    private GameObject m_clone;
+    public float m_scrollSpeed;
+    private bool m_holding;
+    private Coroutine m_scrollRoutine;
+    private Text m_childText;
+
+    public void Initialize()
+    {
+        // Disable last text
+        if (m_childText)
+            m_childText.gameObject.SetActive(false);
+
+        // Destroy clone
+        if (m_clone)
+            Destroy(m_clone.gameObject);
+
+        // Pick a random text
+        int m_randomChild = Random.Range(0, transform.childCount);
+        m_childText = transform.GetChild(m_randomChild).GetComponent<Text>();
+        m_childText.gameObject.SetActive(true);
+        m_text = m_childText.GetComponent<RectTransform>();
+
+        m_clone = Instantiate(m_text.gameObject);
+        RectTransform m_cloneRect = m_clone.GetComponent<RectTransform>();
+        // The clone is a child of the text, so it moves along with it one text height lower.
+        m_cloneRect.SetParent(m_text);
+        m_cloneRect.position = m_text.position;
+        m_cloneRect.anchoredPosition = new Vector2(0, -m_text.rect.height);
+        m_cloneRect.anchorMin = new Vector2(0.5f, 0.5f);
+        m_cloneRect.localScale = Vector3.one;
+
+
+        if (m_scrollRoutine != null)
+            StopCoroutine(m_scrollRoutine);
+
+        m_scrollRoutine = StartCoroutine(Scroll());
+    }
+
+    private void Update()
+    {
+        // Holding the mouse button or a touch speeds up scrolling fivefold.
+        m_holding = Input.GetMouseButton(0);
+    }
+
+    private IEnumerator Scroll()
+    {
+        float m_height = m_text.rect.height;
+        Vector3 m_startPos = m_text.position;
+
+        float m_scrollPos = 0;
+        while (true)
+        {
+            // Set position
+            m_text.anchoredPosition = new Vector3(m_startPos.x, -m_scrollPos % m_height, 0);
+
+            // Scroll
+            if (m_holding)
+                m_scrollPos += m_scrollSpeed * Time.deltaTime * 5;
+            else
+                m_scrollPos += m_scrollSpeed * Time.deltaTime;
+
+            yield return null;
+        }
+    }
+}
