@@ -81,7 +81,7 @@ public class GameOverPage : UIPage
         // Interstitial and square ads are skipped for players who own no-ads.
         if (!SaveData.OwnsNoAds())
         {
-            AdManager.ShowTelbetorSquare();
+            AdManager.ShowKetchappSquare();
             AdManager.ShowInterstitial();
         }
 
@@ -224,7 +224,7 @@ public class GameOverPage : UIPage
 
     public void Restart()
     {
-        TelbetorPromo.RemoveTelbetorSquare();
+        KetchappPromo.RemoveKetchappSquare();
         SceneHandler.RestartLevel();
     }
 }

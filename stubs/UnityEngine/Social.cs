@@ -1,0 +1,146 @@
+// Stand-in for Unity's Social API (sign-in, leaderboards, achievements), written for this project
+// from how src calls it; not Unity's code. The player signs in on this machine, and what is
+// reported is kept here for tests to read.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        // Leaderboard id -> best score reported, achievement id -> highest progress reported.
+        public static readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
+        public static readonly Dictionary<string, double> AchievementProgress = new Dictionary<string, double>();
+
+        // "leaderboards" or "achievements" after the matching Show*UI call.
+        public static string LastUIShown;
+
+        static ISocialPlatform active;
+
+        public static ISocialPlatform Active
+        {
+            get { return active ??= new LocalPlatform(); }
+            set { active = value; }
+        }
+
+        public static ILocalUser localUser => Active.localUser;
+
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) =>
+            Active.ReportProgress(achievementID, progress, callback);
+
+        public static void ReportScore(long score, string board, Action<bool> callback) =>
+            Active.ReportScore(score, board, callback);
+
+        public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
+
+        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
+
+        // For tests: the player signs out, as if from the platform's own screen.
+        public static void SignOut()
+        {
+            LocalUser.SignedIn = false;
+            Debug.Log("Social: signed out");
+        }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
+
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+        void ReportScore(long score, string board, Action<bool> callback);
+        void ShowAchievementsUI();
+        void ShowLeaderboardUI();
+    }
+
+    // The one player of this machine; signing in always succeeds.
+    public class LocalUser : ILocalUser
+    {
+        internal static bool SignedIn;
+
+        public bool authenticated => SignedIn;
+
+        public void Authenticate(Action<bool> callback)
+        {
+            SignedIn = true;
+            Debug.Log("Social: signed in on this machine");
+            if (callback != null)
+                callback(true);
+        }
+    }
+
+    // The sign-in stand-in: keeps reported scores and progress in Social's dictionaries.
+    public class LocalPlatform : ISocialPlatform
+    {
+        readonly LocalUser user = new LocalUser();
+
+        protected virtual string Name => "Social";
+
+        public ILocalUser localUser => user;
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            bool ok = user.authenticated;
+            if (ok)
+            {
+                double old;
+                if (!Social.AchievementProgress.TryGetValue(achievementID, out old) || progress > old)
+                    Social.AchievementProgress[achievementID] = progress;
+                Debug.Log(Name + ": achievement " + achievementID + " progress " + progress);
+            }
+            else
+            {
+                Debug.Log(Name + ": not signed in, achievement " + achievementID + " not reported");
+            }
+            if (callback != null)
+                callback(ok);
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            bool ok = user.authenticated;
+            if (ok)
+            {
+                long old;
+                if (!Social.BestScores.TryGetValue(board, out old) || score > old)
+                    Social.BestScores[board] = score;
+                Debug.Log(Name + ": score " + score + " reported to " + board);
+            }
+            else
+            {
+                Debug.Log(Name + ": not signed in, score for " + board + " not reported");
+            }
+            if (callback != null)
+                callback(ok);
+        }
+
+        public void ShowAchievementsUI()
+        {
+            Social.LastUIShown = "achievements";
+            Debug.Log(Name + ": would show achievements: " + Describe(Social.AchievementProgress));
+        }
+
+        public void ShowLeaderboardUI()
+        {
+            Social.LastUIShown = "leaderboards";
+            Debug.Log(Name + ": would show leaderboards: " + Describe(Social.BestScores));
+        }
+
+        static string Describe<T>(Dictionary<string, T> values)
+        {
+            if (values.Count == 0)
+                return "(none)";
+            return string.Join(", ", values.Select(kv => kv.Key + " = " + kv.Value));
+        }
+    }
+}
