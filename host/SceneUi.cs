@@ -1,0 +1,6 @@
+static partial class Scenes
+{
+    static void BuildUi(SceneContext ctx)
+    {
+    }
+}
