@@ -16,12 +16,18 @@ public class AdManager
     #region Private variables
 
     static Heyzap.HZIncentivizedAd.AdDisplayListener rewardedAdListener;
+    static string HeyzapPublisherId = "HEYZAP_PUBLISHER_ID";
 
     #endregion
 
     #region Public Functions
     public static void InitializeHeyZap()
     {
+        Heyzap.HeyzapAds.Start(HeyzapPublisherId, Heyzap.HeyzapAds.FLAG_NO_OPTIONS);
+
+        // Rewarded results reach OnRewardedAdSuccess / OnRewardedAdFailed through this listener.
+        rewardedAdListener = OnRewardedAdDisplay;
+        Heyzap.HZIncentivizedAd.SetDisplayListener(rewardedAdListener);
     }
 
     public static void RemoveCallbacks()
@@ -55,6 +61,16 @@ public class AdManager
 
     public static void ShowInterstitial()
     {
+        // Shows on every InterstitialInterval-th call; a completed rewarded ad restarts the count.
+        if (InterstitialTimes >= Constants.InterstitialInterval - 1)
+        {
+            Heyzap.HZInterstitialAd.Show();
+            InterstitialTimes = 0;
+        }
+        else
+        {
+            InterstitialTimes++;
+        }
     }
 
     /*******************************/
@@ -77,6 +93,7 @@ public class AdManager
 
     public static void ShowRewardedVideo()
     {
+        Heyzap.HZIncentivizedAd.Show();
     }
 
     public static bool ShouldShowRewardedVideoOption()
