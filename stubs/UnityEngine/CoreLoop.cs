@@ -94,6 +94,12 @@ namespace UnityEngine
             if (s_defer == 0) Sync(c);
         }
 
+        internal static void Replace(Component old, Component now)
+        {
+            int i = s_components.IndexOf(old);
+            if (i >= 0) s_components[i] = now;
+        }
+
         internal static void RefreshActive(GameObject root)
         {
             if (root.m_isAsset) return;

@@ -358,6 +358,7 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
+        public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time)); }
         public int length => keys.Length;
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));

@@ -73,6 +73,7 @@ namespace UnityEngine
             m_transform.m_gameObject = this;
             m_components.Add(m_transform);
             EngineHost.Register(this);
+            EngineHost.ComponentAdded(m_transform);
             foreach (Type t in components)
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
@@ -100,6 +101,7 @@ namespace UnityEngine
                 rt.m_gameObject = this;
                 m_transform.CopyTo(rt);
                 m_components[0] = rt;
+                EngineHost.Replace(m_transform, rt);
                 m_transform = rt;
                 return rt;
             }
