@@ -2,7 +2,7 @@
 //   menu:          ButtonStartIgnition, ButtonAddPiece, ButtonAddPeople, ButtonPlanets, SpinnerOpenButton,
 //                  ButtonOpenCustomizationPage, ButtonOpenMarsLockedTutorial, ButtonOpenRankPage,
 //                  ButtonOpenSettings, ButtonOpenTutorial (top buttons)
-//   flight:        ButtonPause, ButtonUnpause*
+//   countdown and flight: ButtonPause, ButtonUnpause*
 //   customization: ButtonCloseCustomizationPage*, ButtonOpenGachaPage*, ButtonItem<item name>* (one per item)
 //   gacha:         ButtonBuyGacha*, ButtonCloseGachaPage*
 //   settings:      ButtonToggleAudio*, ButtonRateThisApp*, ButtonRestorePurchases*, ButtonPurchaseNoAds*,
@@ -52,7 +52,9 @@ static partial class Scenes
         fade.m_sprites = new SpriteRenderer[0];
         fade.m_images = new Image[0];
         fade.m_texts = new[] { ui.m_planetText };
-        ui.m_dead = Kit.Ui("Dead", canvas, false);
+        // Next to the colonist count, a colonization asset: lost passengers only count once Mars
+        // is enabled, though the rocket always holds the free first one.
+        ui.m_dead = Kit.Ui("Dead", ui.PeopleDisplay.transform, false);
         Kit.Text("DeadText", ui.m_dead.transform, "PASSENGERS LOST");
 
         // The spinner page looks for the open button in its Start, before the button may hide
@@ -125,11 +127,6 @@ static partial class Scenes
         return s.gameObject;
     }
 
-    static Text UiLabel(string name, Transform parent, string text, bool active = true)
-    {
-        return Kit.Text(name, parent, text, active);
-    }
-
     // ------------------------------------------------------------------ HUD and menu
 
     static CoinDisplay UiCoinDisplay(Transform canvas)
@@ -193,7 +190,7 @@ static partial class Scenes
         addPiece.m_textDisabledColor = Color.gray;
         addPiece.m_iconDisabledColor = Color.gray;
         addPiece.m_tutorial = Kit.Ui("AddPieceTutorial", addPiece.transform, false);
-        UiLabel("AddPieceTutorialText", addPiece.m_tutorial.transform, "TAP TO ADD A STAGE");
+        Kit.Text("AddPieceTutorialText", addPiece.m_tutorial.transform, "TAP TO ADD A STAGE");
         page.m_addPieceButton = addPiece.gameObject;
         page.m_nextPiecePriceContainer = Kit.Ui("NextPiecePrice", c, false);
         page.m_nextPiecePriceText = Kit.Text("NextPiecePriceText", page.m_nextPiecePriceContainer.transform);
@@ -214,7 +211,7 @@ static partial class Scenes
             Kit.Text("PeoplePriceTextLocked", people.m_contentNotActive.transform),
         };
         people.m_tutorial = Kit.Ui("AddPeopleTutorial", people.transform, false);
-        UiLabel("AddPeopleTutorialText", people.m_tutorial.transform, "TAP TO ADD PASSENGERS");
+        Kit.Text("AddPeopleTutorialText", people.m_tutorial.transform, "TAP TO ADD PASSENGERS");
         page.m_buttonAddPeople = people.gameObject;
         page.m_peopleInRocketContent = Kit.Ui("PeopleInRocket", colonization);
         page.m_peopleInRocketText = Kit.Text("PeopleInRocketText", page.m_peopleInRocketContent.transform, "0");
@@ -226,12 +223,12 @@ static partial class Scenes
         planets.GetComponent<Button>().onClick.AddPersistentListener(ui, "ChangePlanet");
         UiPlanetIcons(planets);
         planets.m_tutorial = Kit.Ui("PlanetButtonTutorial", planets.transform, false);
-        UiLabel("PlanetButtonTutorialText", planets.m_tutorial.transform, "TAP TO TRAVEL");
+        Kit.Text("PlanetButtonTutorialText", planets.m_tutorial.transform, "TAP TO TRAVEL");
         page.m_buttonPlanets = planets.gameObject;
 
         var spinner = UiOwnButton<SpinnerOpenButton>("SpinnerOpenButton", c, "OpenSpinnerPage");
         spinner.m_freeSpinNotification = Kit.Ui("FreeSpinNotification", spinner.transform, false);
-        UiLabel("FreeSpinText", spinner.m_freeSpinNotification.transform, "FREE SPIN!");
+        Kit.Text("FreeSpinText", spinner.m_freeSpinNotification.transform, "FREE SPIN!");
         page.m_spinnerButton = spinner.gameObject;
 
         page.m_rankContent = Kit.Ui("RankContent", c);
@@ -257,11 +254,11 @@ static partial class Scenes
         indicator.m_animator = Kit.Anim(indicator.gameObject, indicator.m_appearAnim, indicator.m_disappearAnim);
         indicator.m_content = Kit.Ui("SuccessContent", indicator.transform, false);
         var c = indicator.m_content.transform;
-        indicator.m_textPoor = UiLabel("PoorText", c, "POOR", false).gameObject;
-        indicator.m_textGood = UiLabel("GoodText", c, "GOOD", false).gameObject;
-        indicator.m_textPerfect1 = UiLabel("Perfect1Text", c, "PERFECT!", false).gameObject;
-        indicator.m_textPerfect2 = UiLabel("Perfect2Text", c, "PERFECT!!", false).gameObject;
-        indicator.m_textPerfect3 = UiLabel("Perfect3Text", c, "PERFECT!!!", false).gameObject;
+        indicator.m_textPoor = Kit.Text("PoorText", c, "POOR", false).gameObject;
+        indicator.m_textGood = Kit.Text("GoodText", c, "GOOD", false).gameObject;
+        indicator.m_textPerfect1 = Kit.Text("Perfect1Text", c, "PERFECT!", false).gameObject;
+        indicator.m_textPerfect2 = Kit.Text("Perfect2Text", c, "PERFECT!!", false).gameObject;
+        indicator.m_textPerfect3 = Kit.Text("Perfect3Text", c, "PERFECT!!!", false).gameObject;
     }
 
     // ------------------------------------------------------------------ customization and gacha
@@ -288,11 +285,11 @@ static partial class Scenes
             item.m_iconImage = Kit.Image("ItemIcon", item.transform);
             Kit.Text("ItemNameText", item.transform);
             item.m_unlockedContent = Kit.Ui("ItemUnlocked", item.transform, false);
-            UiLabel("ItemOwnedText", item.m_unlockedContent.transform, "OWNED");
+            Kit.Text("ItemOwnedText", item.m_unlockedContent.transform, "OWNED");
             item.m_lockedContent = Kit.Ui("ItemLocked", item.transform, false);
-            UiLabel("ItemLockedText", item.m_lockedContent.transform, "LOCKED");
+            Kit.Text("ItemLockedText", item.m_lockedContent.transform, "LOCKED");
             item.m_selectedHighlighter = Kit.Ui("ItemSelected", item.transform, false);
-            UiLabel("ItemSelectedText", item.m_selectedHighlighter.transform, "SELECTED");
+            Kit.Text("ItemSelectedText", item.m_selectedHighlighter.transform, "SELECTED");
             return item.gameObject;
         });
     }
@@ -310,9 +307,9 @@ static partial class Scenes
         page.m_scrollTextContent = Kit.Ui("GachaTextContent", c);
         page.m_loopingText = UiMake<ScrollingLoopingText>("GachaLoopingText", page.m_scrollTextContent.transform);
         page.m_loopingText.m_scrollSpeed = 50f;
-        UiLabel("GachaLoopText1", page.m_loopingText.transform, "WIN A NEW ROCKET!", false);
-        UiLabel("GachaLoopText2", page.m_loopingText.transform, "WHAT WILL YOU GET?", false);
-        UiLabel("GachaLoopText3", page.m_loopingText.transform, "TRY YOUR LUCK!", false);
+        Kit.Text("GachaLoopText1", page.m_loopingText.transform, "WIN A NEW ROCKET!", false);
+        Kit.Text("GachaLoopText2", page.m_loopingText.transform, "WHAT WILL YOU GET?", false);
+        Kit.Text("GachaLoopText3", page.m_loopingText.transform, "TRY YOUR LUCK!", false);
 
         page.m_scrollPrizesContent = Kit.Ui("GachaPrizesContent", c, false);
         var prizes = page.m_scrollPrizesContent;
@@ -332,7 +329,7 @@ static partial class Scenes
         buy.m_downContent = Kit.Ui("GachaDown", buy.transform, false);
         buy.m_notAvailableContent = Kit.Ui("GachaNotAvailable", buy.transform, false);
         buy.m_allOutContent = Kit.Ui("GachaAllOut", buy.transform, false);
-        UiLabel("GachaAllOutText", buy.m_allOutContent.transform, "ALL ITEMS OWNED");
+        Kit.Text("GachaAllOutText", buy.m_allOutContent.transform, "ALL ITEMS OWNED");
         buy.m_priceTexts = new[]
         {
             Kit.Text("GachaPriceText", buy.m_upContent.transform),
@@ -404,10 +401,10 @@ static partial class Scenes
         page.m_buttonClose = UiButton("ButtonCloseSpinnerPage", c, page, "Close").gameObject;
 
         page.m_swipeTutorial = Kit.Ui("SwipeTutorial", c, false);
-        UiLabel("SwipeTutorialText", page.m_swipeTutorial.transform, "SWIPE TO SPIN");
+        Kit.Text("SwipeTutorialText", page.m_swipeTutorial.transform, "SWIPE TO SPIN");
         page.m_swipeFinger = Kit.Ui("SwipeFinger", page.m_swipeTutorial.transform).transform;
         page.m_adResult = Kit.Ui("SpinnerAdResult", c, false);
-        UiLabel("SpinnerAdResultText", page.m_adResult.transform, "Wait and try again!");
+        Kit.Text("SpinnerAdResultText", page.m_adResult.transform, "Wait and try again!");
         UiButton("ButtonCloseSpinnerAdResult", page.m_adResult.transform, page, "CloseAdResult");
     }
 
@@ -500,7 +497,7 @@ static partial class Scenes
     {
         var page = UiPage<RankUpPage>("RankUpPage", canvas);
         var c = page.m_content.transform;
-        UiLabel("RankUpTitleText", c, "RANK UP!");
+        Kit.Text("RankUpTitleText", c, "RANK UP!");
         page.m_rankName = Kit.Text("RankUpNameText", c);
         page.m_rankText = Kit.Text("RankUpNumberText", c);
         page.m_description = Kit.Text("RankUpDescriptionText", c);
@@ -513,7 +510,7 @@ static partial class Scenes
     static WelcomePage UiWelcomePage(Transform canvas)
     {
         var page = UiPage<WelcomePage>("WelcomePage", canvas);
-        UiLabel("WelcomeText", page.m_content.transform, "WELCOME BACK! YOUR COLONISTS EARNED");
+        Kit.Text("WelcomeText", page.m_content.transform, "WELCOME BACK! YOUR COLONISTS EARNED");
         page.m_coinAmount = Kit.Text("WelcomeCoinText", page.m_content.transform);
         UiButton("ButtonCollect", page.m_content.transform, page, "Collect");
         return page;
@@ -548,14 +545,14 @@ static partial class Scenes
     static GameObject UiTutorial(string name, Transform parent, string text)
     {
         var tutorial = Kit.Ui(name, parent, false);
-        UiLabel(name + "Text", tutorial.transform, text);
+        Kit.Text(name + "Text", tutorial.transform, text);
         return tutorial;
     }
 
     static TutorialPage UiMarsLockedTutorial(Transform canvas, out Text engineCount)
     {
         var page = UiPage<TutorialPage>("MarsLockedTutorial", canvas);
-        UiLabel("MarsLockedText", page.m_content.transform, "BUILD A ROCKET OF 9 STAGES TO UNLOCK MARS");
+        Kit.Text("MarsLockedText", page.m_content.transform, "BUILD A ROCKET OF 9 STAGES TO UNLOCK MARS");
         engineCount = Kit.Text("EnginePieceCountTextMarsLocked", page.m_content.transform);
         UiButton("ButtonCloseMarsLockedTutorial", page.m_content.transform, page, "Close");
         return page;
@@ -564,7 +561,7 @@ static partial class Scenes
     static QuitDialog UiQuitDialog(Transform canvas)
     {
         var page = UiPage<QuitDialog>("QuitDialog", canvas);
-        UiLabel("QuitText", page.m_content.transform, "QUIT THE GAME?");
+        Kit.Text("QuitText", page.m_content.transform, "QUIT THE GAME?");
         UiButton("ButtonExit", page.m_content.transform, page, "Exit");
         UiButton("ButtonCloseQuitDialog", page.m_content.transform, page, "Close");
         return page;
@@ -578,8 +575,8 @@ static partial class Scenes
         var b = page.m_buttonsContent.transform;
         page.m_audioButton = UiOwnButton<ToggleButton>("ButtonToggleAudio", b, null);
         page.m_audioButton.GetComponent<Button>().onClick.AddPersistentListener(page, "ToggleAudio");
-        page.m_audioButton.m_enabled = UiLabel("AudioOnText", page.m_audioButton.transform, "SOUND ON").gameObject;
-        page.m_audioButton.m_disabled = UiLabel("AudioOffText", page.m_audioButton.transform, "SOUND OFF", false).gameObject;
+        page.m_audioButton.m_enabled = Kit.Text("AudioOnText", page.m_audioButton.transform, "SOUND ON").gameObject;
+        page.m_audioButton.m_disabled = Kit.Text("AudioOffText", page.m_audioButton.transform, "SOUND OFF", false).gameObject;
         UiButton("ButtonRateThisApp", b, page, "RateThisApp");
         page.m_restoreButton = UiButton("ButtonRestorePurchases", b, page, "RestorePurchases").gameObject;
         page.m_buttonNoAds = UiButton("ButtonPurchaseNoAds", b, ui, "PurchaseNoAds").gameObject;
@@ -591,11 +588,11 @@ static partial class Scenes
         page.m_achievementsButton = UiSocial("SocialButtonAchievements", b, SocialButton.Type.Achievements);
 
         page.m_restoreContent = Kit.Ui("Restoring", c, false);
-        UiLabel("RestoringText", page.m_restoreContent.transform, "RESTORING PURCHASES...");
+        Kit.Text("RestoringText", page.m_restoreContent.transform, "RESTORING PURCHASES...");
         page.m_restoredContent = Kit.Ui("Restored", c, false);
-        UiLabel("RestoredText", page.m_restoredContent.transform, "PURCHASES RESTORED");
+        Kit.Text("RestoredText", page.m_restoredContent.transform, "PURCHASES RESTORED");
         page.m_restoreFailedContent = Kit.Ui("RestoreFailed", c, false);
-        UiLabel("RestoreFailedText", page.m_restoreFailedContent.transform, "RESTORE FAILED");
+        Kit.Text("RestoreFailedText", page.m_restoreFailedContent.transform, "RESTORE FAILED");
         UiButton("ButtonCloseSettings", c, page, "Close");
         return page;
     }
@@ -605,7 +602,7 @@ static partial class Scenes
         var pause = UiMake<PauseDialog>("PauseDialog", canvas);
         pause.m_pauseButton = UiButton("ButtonPause", pause.transform, pause, "Pause", false).gameObject;
         pause.m_content = Kit.Ui("PauseContent", pause.transform, false);
-        UiLabel("PausedText", pause.m_content.transform, "PAUSED");
+        Kit.Text("PausedText", pause.m_content.transform, "PAUSED");
         UiButton("ButtonUnpause", pause.m_content.transform, pause, "Unpause");
         return pause;
     }
@@ -620,7 +617,7 @@ static partial class Scenes
         popup.m_appearAnimation = Kit.Clip("PopupAppear", 0.3f);
         popup.m_disappearAnimation = Kit.Clip("PopupDisappear", 0.3f);
         popup.m_animator = Kit.Anim(popup.gameObject, popup.m_appearAnimation, popup.m_disappearAnimation);
-        UiLabel(name + "Text", popup.m_content.transform, text);
+        Kit.Text(name + "Text", popup.m_content.transform, text);
         UiOwnButton<PopupCloseButton>("PopupCloseButton" + name, popup.m_content.transform, null);
         UiOwnButton<PopupOpenButton>("PopupOpenButton" + name, opener, null).m_popup = popup;
         return popup;

@@ -25,6 +25,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly List<GameObject> s_deferred = new List<GameObject>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly List<Action> s_later = new List<Action>();
         static int s_defer;
         static object s_pendingScene;
         internal static bool s_inFixedUpdate;
@@ -94,6 +95,10 @@ namespace UnityEngine
             if (s_defer == 0) Sync(c);
         }
 
+        /// <summary>Runs an answer of an outside service on the next frame, as an asynchronous call
+        /// would arrive.</summary>
+        internal static void Later(Action action) => s_later.Add(action);
+
         internal static void Replace(Component old, Component now)
         {
             int i = s_components.IndexOf(old);
@@ -103,13 +108,12 @@ namespace UnityEngine
         internal static void RefreshActive(GameObject root)
         {
             if (root.m_isAsset) return;
-            foreach (var t in root.transform.Walk())
-            {
-                var go = t.gameObject;
-                go.m_activeInHierarchy = ComputeActive(go);
-                if (s_defer > 0) continue;
+            // The whole subtree changes state first, then the messages go out, as in Unity.
+            var all = root.transform.Walk().Select(t => t.gameObject).ToList();
+            foreach (var go in all) go.m_activeInHierarchy = ComputeActive(go);
+            if (s_defer > 0) return;
+            foreach (var go in all)
                 foreach (var c in go.m_components.ToArray()) Sync(c);
-            }
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -397,6 +401,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
+            foreach (var action in s_later.ToArray()) { s_later.Remove(action); action(); }
             foreach (var c in AllComponents(true))
             {
                 if (!(c is MonoBehaviour) || !c.m_enableCalled || c.m_started || c.m_destroyed) continue;
@@ -451,7 +456,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in s_objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
-            s_objects.Clear(); s_components.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear(); s_deferred.Clear();
+            s_objects.Clear(); s_components.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear(); s_deferred.Clear(); s_later.Clear();
             s_pendingScene = null;
             QuitRequested = false;
             Time.Reset();

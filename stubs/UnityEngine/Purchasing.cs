@@ -144,7 +144,7 @@ namespace UnityEngine.Purchasing
         public void RestoreTransactions(Action<bool> callback)
         {
             Debug.Log("Store: restore asked, nothing was paid, restore fails");
-            callback(false);
+            EngineHost.Later(() => callback(false));
         }
     }
 }
