@@ -84,9 +84,8 @@ public class GameManager : SingletonBehaviour<GameManager> {
 
                 SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(Constants.GetSuccessText());
 
-                // Despite its name, this is true when the saved best exceeds the weighted score,
-                // and that branch sets NewRecord.
-                bool recordBeaten = SaveData.GetBestScore() > Score * CurrentPlanet.ScoreMultiplier;
+                // The best was saved above, so a weighted score that reached it is a new record.
+                bool recordBeaten = SaveData.GetBestScore() <= Score * CurrentPlanet.ScoreMultiplier;
                 if (!recordBeaten) {
                     SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.normalScore);
                 }
