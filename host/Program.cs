@@ -128,14 +128,21 @@ public static class Program
         var data = new PointerEventData(system) { position = Centre };
         Input.mousePosition = Centre;
         Input.SetMouseButton(0, true);
-        foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+        foreach (var h in target.GetComponents<IPointerDownHandler>()) Handle(() => h.OnPointerDown(data));
         EngineHost.Frame();
         Input.SetMouseButton(0, false);
-        foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        foreach (var h in target.GetComponents<IPointerUpHandler>()) Handle(() => h.OnPointerUp(data));
         if (target.activeInHierarchy)
-            foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+            foreach (var h in target.GetComponents<IPointerClickHandler>()) Handle(() => h.OnPointerClick(data));
         EngineHost.Frame();
         if (system != null) system.hoveredObject = null;
+    }
+
+    /// <summary>A handler's exception is logged and the run goes on, as the EventSystem does.</summary>
+    static void Handle(Action handler)
+    {
+        try { handler(); }
+        catch (Exception e) { Debug.LogException(e); }
     }
 
     public static string State()

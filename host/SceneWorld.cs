@@ -17,7 +17,9 @@ static partial class Scenes
         // Prefabs first: they get no messages, and Rocket.Awake instantiates them.
         var trail = TrailPrefab("BlownOutTrail");
         var perfect = Kit.Material("Perfect", Color.green);
-        int stages = earth ? Constants.PiecePricesEarth.Length : Constants.PiecePricesMars.Length;
+        // One stage fewer than the price table: the menu reads the next piece's price even for a
+        // full rocket (MainPage.CheckFinances), so the table holds one entry past the last stage.
+        int stages = (earth ? Constants.PiecePricesEarth.Length : Constants.PiecePricesMars.Length) - 1;
         var small = EnginePrefab("EngineSmall", 1.5f, 1f, perfect, trail);
         var middle = EnginePrefab("EngineMiddle", 2f, 1.2f, perfect, trail);
         var big = EnginePrefab("EngineFirstStage", 2.5f, 1.4f, perfect, trail);

@@ -8,12 +8,8 @@ namespace Heyzap
     {
         public const int FLAG_NO_OPTIONS = 0;
 
-        // Tests read this to see that the SDK was started.
-        public static bool Started { get; private set; }
-
         public static void Start(string publisherId, int flags)
         {
-            Started = true;
             HZInterstitialAd.Fetch(); // the SDK fetches interstitials by itself once started
             Debug.Log("Heyzap: started with publisher id " + publisherId + ", flags " + flags);
         }
@@ -44,18 +40,9 @@ namespace Heyzap
 
     public static class HZVideoAd
     {
-        static bool fetched;
-
         public static void Fetch()
         {
-            fetched = true;
             Debug.Log("Heyzap: video ad fetched");
-        }
-
-        public static void Show()
-        {
-            Debug.Log(fetched ? "Heyzap: would show a video ad" : "Heyzap: no video ad fetched, nothing shown");
-            fetched = false;
         }
     }
 
@@ -73,8 +60,6 @@ namespace Heyzap
             Fetched = true;
             Debug.Log("Heyzap: rewarded video fetched");
         }
-
-        public static bool IsAvailable() => Fetched;
 
         public static void SetDisplayListener(AdDisplayListener displayListener) => listener = displayListener;
 
@@ -105,8 +90,6 @@ namespace Heyzap
         static bool fetched;
 
         public static void Fetch() => fetched = true;
-
-        public static bool IsAvailable() => fetched;
 
         public static void Show()
         {

@@ -99,9 +99,13 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Step(dt);
-
             var colliders = Active();
+            foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
+            {
+                rb.Step(dt);
+                if (!rb.isKinematic) Collide(rb, colliders);
+            }
+
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
@@ -117,6 +121,35 @@ namespace UnityEngine
                 }
             s_touching.Clear();
             s_touching.UnionWith(now);
+        }
+
+        /// <summary>A body's solid colliders are pushed out of other solid colliders along the axis
+        /// of least overlap, and its velocity into them stops: it rests on what it falls onto.</summary>
+        static void Collide(Rigidbody rb, Collider[] colliders)
+        {
+            foreach (var own in rb.GetComponentsInChildren<Collider>())
+            {
+                if (!own.enabled || own.isTrigger) continue;
+                foreach (var other in colliders)
+                {
+                    if (other.isTrigger || other.transform.root == rb.transform.root) continue;
+                    Bounds a = own.bounds, b = other.bounds;
+                    if (!a.Intersects(b)) continue;
+                    int axis = 0;
+                    float push = float.MaxValue;
+                    for (int k = 0; k < 3; k++)
+                    {
+                        float up = b.max[k] - a.min[k], down = a.max[k] - b.min[k];
+                        float d = up < down ? up : -down;
+                        if (Math.Abs(d) < Math.Abs(push)) { push = d; axis = k; }
+                    }
+                    Vector3 move = Vector3.zero, v = rb.velocity;
+                    move[axis] = push;
+                    rb.transform.position += move;
+                    if (v[axis] * push < 0) v[axis] = 0;
+                    rb.velocity = v;
+                }
+            }
         }
 
         static void SendTrigger(Collider self, Collider other)

@@ -7,8 +7,8 @@ using System.Collections.Generic;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { PurchasingUnavailable }
 
     public interface IStoreListener
