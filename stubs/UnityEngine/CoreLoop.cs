@@ -228,7 +228,6 @@ namespace UnityEngine
                 co.m_wait = y;
                 co.m_yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) co.m_resumeTime = Time.time + w.m_seconds;
-                if (y is WaitForSecondsRealtime r) co.m_resumeTime = Time.realtimeSinceStartup + r.m_seconds;
                 break;
             }
         }
@@ -244,7 +243,6 @@ namespace UnityEngine
                 {
                     case WaitForEndOfFrame _: ready = endOfFrame; break;
                     case WaitForSeconds _: ready = !endOfFrame && Time.time >= co.m_resumeTime - 1e-5f; break;
-                    case WaitForSecondsRealtime _: ready = !endOfFrame && Time.realtimeSinceStartup >= co.m_resumeTime - 1e-5f; break;
                     case Coroutine other: ready = !endOfFrame && other.m_done; break;
                     default: ready = !endOfFrame && Time.frameCount > co.m_yieldFrame; break;
                 }
@@ -447,7 +445,6 @@ namespace UnityEngine
             foreach (var go in s_objects.Where(g => g.transform.parent == null && !g.m_keepOnLoad).ToArray()) DestroyNow(go);
             s_destroyQueue.RemoveAll(p => p.Key.m_destroyed);
             s_activeScene = name;
-            Time.timeSinceLevelLoad = 0;
             Debug.Log($"Scene loaded: {name}");
             Build(() => s_sceneBuilder?.Invoke(name));
         }
@@ -474,9 +471,6 @@ namespace UnityEngine
         public static float time => EngineHost.s_inFixedUpdate ? fixedTime : s_time;
         public static float deltaTime => EngineHost.s_inFixedUpdate ? fixedDeltaTime * timeScale : s_deltaTime;
         public static float unscaledTime => s_unscaledTime;
-        public static float unscaledDeltaTime => 1f / 60f;
-        public static float realtimeSinceStartup => s_unscaledTime;
-        public static float timeSinceLevelLoad { get; internal set; }
 
         internal static void Advance()
         {
@@ -484,10 +478,9 @@ namespace UnityEngine
             s_deltaTime = timeScale / 60f;
             s_time += s_deltaTime;
             s_unscaledTime += 1f / 60f;
-            timeSinceLevelLoad += s_deltaTime;
         }
 
-        internal static void Reset() { s_time = s_deltaTime = s_unscaledTime = 0; fixedTime = 0; frameCount = 0; timeScale = 1; timeSinceLevelLoad = 0; }
+        internal static void Reset() { s_time = s_deltaTime = s_unscaledTime = 0; fixedTime = 0; frameCount = 0; timeScale = 1; }
     }
 
     /// <summary>Fed by the start: the primary pointer and keys, read by the game as the frame runs.</summary>
@@ -501,12 +494,9 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) { if (down) s_keys.Add(key); else s_keys.Remove(key); }
 
         public static bool GetMouseButton(int button) => s_mouse[button];
-        public static bool GetMouseButtonDown(int button) => s_mouse[button] && !s_mousePrev[button];
         public static bool GetMouseButtonUp(int button) => !s_mouse[button] && s_mousePrev[button];
-        public static bool GetKey(KeyCode key) => s_keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key) && !s_keysPrev.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !s_keys.Contains(key) && s_keysPrev.Contains(key);
-        public static int touchCount => 0;
 
         internal static void EndFrame()
         {
@@ -528,7 +518,6 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static string persistentDataPath = ".";
         public static int targetFrameRate = -1;
-        public static bool isEditor => false;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static void Quit()
         {
@@ -587,7 +576,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) => s_values.ContainsKey(key);
-        public static void DeleteKey(string key) { s_values.Remove(key); s_dirty = true; }
         public static void DeleteAll() { s_values.Clear(); s_dirty = true; }
     }
 
@@ -596,7 +584,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
         public static void Register(string path, Object asset) => s_assets[path] = asset;
         public static Object Load(string path) => s_assets.TryGetValue(path, out var a) ? a : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
     public struct LayerMask

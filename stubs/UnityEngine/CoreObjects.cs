@@ -10,10 +10,7 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
@@ -32,11 +29,9 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o is null && IsNull(this);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => IsNull(this) ? "null" : $"{name} ({GetType().Name})";
-        public int GetInstanceID() => GetHashCode();
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -113,7 +108,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => m_components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type t) => m_components.FirstOrDefault(t.IsInstanceOfType);
         public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.Walk().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.m_components.OfType<T>()).ToArray();
@@ -128,7 +122,6 @@ namespace UnityEngine
             return default;
         }
 
-        public static GameObject Find(string name) => EngineHost.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
     }
 
     public class Component : Object
@@ -141,12 +134,10 @@ namespace UnityEngine
         public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public bool CompareTag(string t) => m_gameObject.tag == t;
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => m_gameObject.GetComponent(t);
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-        public void SendMessage(string method) => EngineHost.Send(m_gameObject, method, null);
     }
 
     public class Behaviour : Component
@@ -168,14 +159,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_seconds;
-        public WaitForSecondsRealtime(float seconds) { m_seconds = seconds; }
-    }
-
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
 
     public class Coroutine : YieldInstruction
     {
@@ -194,13 +178,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
         public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, routine);
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this, null);
-        public void Invoke(string method, float time) => EngineHost.StartCoroutine(this, InvokeLater(method, time));
-        IEnumerator InvokeLater(string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            EngineHost.Call(this, method);
-        }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -230,12 +207,9 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
-        public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
         public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
-        public void SetAsFirstSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(0, this); } }
         public Transform Find(string n) => m_children.FirstOrDefault(c => c.name == n);
         public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -283,35 +257,22 @@ namespace UnityEngine
             Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
 
-        public void Translate(Vector3 d) => position += rotation * d;
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        public void Rotate(Vector3 eulers, Space space)
-        {
-            if (space == Space.Self) Rotate(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
-        public void Rotate(Vector3 axis, float angle, Space space)
-        {
-            if (space == Space.Self) Rotate(axis, angle);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 target) { if ((target - position).sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(target - position); }
     }
 
-    public enum Space { World, Self }
 
     /// <summary>UI transform; layout is not computed, sizes are what the start sets.</summary>
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+        public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
     }
 }

@@ -72,13 +72,6 @@ namespace UnityEngine
         public override Bounds bounds => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(transform.lossyScale, size)));
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Abs(transform.lossyScale) * radius * 2f);
-    }
-
     public struct RaycastHit
     {
         public Vector3 point;
@@ -86,7 +79,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider ? collider.transform : null;
-        public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
     }
 
     public static class Physics
