@@ -63,20 +63,7 @@ namespace UnityEngine
         public List<AnimationClip> clips = new List<AnimationClip>(); // the clips Play(name) can find
         [NonSerialized] List<AnimationState> m_states;
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            if (clip.name != newName)
-                clip = new AnimationClip { name = newName, length = clip.length, wrapMode = clip.wrapMode };
-            clips.Add(clip);
-        }
-
         public bool isPlaying => States().Exists(s => s.isRunning);
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return s != null && s.isRunning;
-        }
 
         public AnimationState this[string name] => States().Find(s => s.name == name);
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         [NonSerialized] float m_playedAt;
 
         public bool isPlaying => m_playing && (loop || Time.time - m_playedAt < duration);
-        public bool isStopped => !isPlaying;
 
         // A system that is already playing goes on; a stopped one starts again from the beginning.
         public void Play()
@@ -48,14 +47,7 @@ namespace UnityEngine
             readonly ParticleSystem m_system;
             internal EmissionModule(ParticleSystem system) { m_system = system; }
 
-            public int burstCount => m_system.m_bursts.Length;
             public void SetBursts(Burst[] bursts) => m_system.m_bursts = (Burst[])bursts.Clone();
-            public int GetBursts(Burst[] bursts)
-            {
-                int n = Math.Min(bursts.Length, m_system.m_bursts.Length);
-                Array.Copy(m_system.m_bursts, bursts, n);
-                return n;
-            }
         }
 
         public struct Burst

@@ -144,8 +144,6 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public Color GetPixel(int x, int y) => m_pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = color;
@@ -252,12 +250,6 @@ namespace UnityEngine
     {
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
-        }
 
         public Color Evaluate(float time)
         {

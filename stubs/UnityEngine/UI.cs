@@ -24,8 +24,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> m_listeners;
 
         public void AddListener(UnityAction call) => Listeners().Add(call);
-        public void RemoveListener(UnityAction call) => Listeners().Remove(call);
-        public void RemoveAllListeners() => Listeners().Clear();
 
         public void AddPersistentListener(Object target, string methodName, object argument = null)
         {
@@ -112,7 +110,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Shadow : MonoBehaviour
@@ -160,7 +157,5 @@ namespace UnityEngine.UI.Extensions
         }
 
         public void GoToScreen(int page) => m_page = Math.Clamp(page, 0, m_pageCount - 1);
-        public void NextScreen() => GoToScreen(m_page + 1);
-        public void PreviousScreen() => GoToScreen(m_page - 1);
     }
 }
