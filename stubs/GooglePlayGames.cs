@@ -22,10 +22,12 @@ namespace GooglePlayGames
 
         protected override string Name => "PlayGames";
 
+        // Called once a launch: like a new app process, the client starts signed out.
         public static void InitializeInstance(BasicApi.PlayGamesClientConfiguration config)
         {
             if (instance == null)
                 instance = new PlayGamesPlatform();
+            LocalUser.SignedIn = false;
         }
 
         public static void Activate()

@@ -152,7 +152,6 @@ public class AdsStoreSettingsTests
     [Fact]
     public void SettingsMuteEveryAudioSourceAcrossARestartAndFollowTheSignIn()
     {
-        Social.SignOut();
         using (var play = new Play(prefs: "i|TutorialShown|1\ni|WantsToAuthenticate|0\n"))
         {
             string page = play.Run("wait 2\nclick ButtonOpenSettings\nwait 1\nclick SocialButtonLeaderboard\n"

@@ -1,16 +1,12 @@
 // Stand-in for Unity's AndroidJava bridge, written for this project from how src calls it; not
-// Unity's code. There is no Java here: every call is recorded in AndroidJavaObject.Calls and
-// logged, and results are empty (a fresh object, 0, null; a constant's own name for GetStatic<string>).
-using System.Collections.Generic;
+// Unity's code. There is no Java here: every call is logged, and results are empty (a fresh
+// object, 0, null; a constant's own name for GetStatic<string>).
 using System.Linq;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
-        // Every call made, e.g. "android.content.Intent.putExtra(EXTRA_TEXT, some text)".
-        public static readonly List<string> Calls = new List<string>();
-
         readonly string name;
 
         public AndroidJavaObject(string className, params object[] args)
@@ -71,7 +67,6 @@ namespace UnityEngine
 
         static void Record(string call)
         {
-            Calls.Add(call);
             Debug.Log("AndroidJava: " + call);
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Social API (sign-in, leaderboards, achievements), written for this project
-// from how src calls it; not Unity's code. The player signs in on this machine, and what is
-// reported is kept here for tests to read.
+// from how src calls it; not Unity's code. The player signs in on this machine (signed out again
+// at each launch, see PlayGamesPlatform), and what is reported is kept, logged and shown by the
+// Show*UI calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,11 +12,8 @@ namespace UnityEngine
     public static class Social
     {
         // Leaderboard id -> best score reported, achievement id -> highest progress reported.
-        public static readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
-        public static readonly Dictionary<string, double> AchievementProgress = new Dictionary<string, double>();
-
-        // "leaderboards" or "achievements" after the matching Show*UI call.
-        public static string LastUIShown;
+        internal static readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
+        internal static readonly Dictionary<string, double> AchievementProgress = new Dictionary<string, double>();
 
         static ISocialPlatform active;
 
@@ -36,13 +34,6 @@ namespace UnityEngine
         public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
 
         public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
-
-        // For tests: the player signs out, as if from the platform's own screen.
-        public static void SignOut()
-        {
-            LocalUser.SignedIn = false;
-            Debug.Log("Social: signed out");
-        }
     }
 }
 
@@ -126,13 +117,11 @@ namespace UnityEngine.SocialPlatforms
 
         public void ShowAchievementsUI()
         {
-            Social.LastUIShown = "achievements";
             Debug.Log(Name + ": would show achievements: " + Describe(Social.AchievementProgress));
         }
 
         public void ShowLeaderboardUI()
         {
-            Social.LastUIShown = "leaderboards";
             Debug.Log(Name + ": would show leaderboards: " + Describe(Social.BestScores));
         }
 
