@@ -79,40 +79,20 @@ namespace UnityEngine.SocialPlatforms
 
         public ILocalUser localUser => user;
 
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            bool ok = user.authenticated;
-            if (ok)
-            {
-                double old;
-                if (!Social.AchievementProgress.TryGetValue(achievementID, out old) || progress > old)
-                    Social.AchievementProgress[achievementID] = progress;
-                Debug.Log(Name + ": achievement " + achievementID + " progress " + progress);
-            }
-            else
-            {
-                Debug.Log(Name + ": not signed in, achievement " + achievementID + " not reported");
-            }
-            if (callback != null)
-                callback(ok);
-        }
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback) =>
+            Report(Social.AchievementProgress, achievementID, progress, "achievement " + achievementID + " progress " + progress, callback);
 
-        public void ReportScore(long score, string board, Action<bool> callback)
+        public void ReportScore(long score, string board, Action<bool> callback) =>
+            Report(Social.BestScores, board, score, "score " + score + " reported to " + board, callback);
+
+        // Keeps the highest value reported for an id while signed in.
+        void Report<T>(Dictionary<string, T> kept, string id, T value, string what, Action<bool> callback) where T : IComparable<T>
         {
             bool ok = user.authenticated;
-            if (ok)
-            {
-                long old;
-                if (!Social.BestScores.TryGetValue(board, out old) || score > old)
-                    Social.BestScores[board] = score;
-                Debug.Log(Name + ": score " + score + " reported to " + board);
-            }
-            else
-            {
-                Debug.Log(Name + ": not signed in, score for " + board + " not reported");
-            }
-            if (callback != null)
-                callback(ok);
+            if (ok && (!kept.TryGetValue(id, out T old) || value.CompareTo(old) > 0))
+                kept[id] = value;
+            Debug.Log(Name + ": " + (ok ? what : "not signed in, not kept: " + what));
+            callback?.Invoke(ok);
         }
 
         public void ShowAchievementsUI()
