@@ -32,12 +32,10 @@ static partial class Scenes
     {
         Kit.Make<EventSystem>("EventSystem");
         var canvas = Kit.Ui("Canvas", null).transform;
-        ctx.UiCanvas = canvas;
         // PopupManager makes its stack in Start, which must come before IngameUIManager.Start
         // clears it for the welcome page: Start runs in creation order.
         Kit.Make<PopupManager>("PopupManager", canvas);
         var ui = Kit.Make<IngameUIManager>("IngameUIManager", canvas);
-        ctx.UiManager = ui;
 
         var score = Kit.Text("ScoreText", Kit.Ui("Hud", canvas).transform, "0");
         score.gameObject.AddComponent<ScoreDisplay>().m_text = score;
@@ -638,11 +636,4 @@ class ItemButtonName : MonoBehaviour
         name = "ButtonItem" + item.Name;
         transform.Find("ItemNameText").GetComponent<Text>().text = item.Name;
     }
-}
-
-/// <summary>What the UI builder adds to a game scene's context.</summary>
-partial class SceneContext
-{
-    public Transform UiCanvas;
-    public IngameUIManager UiManager;
 }

@@ -31,7 +31,7 @@ static partial class Scenes
         var gm = Kit.Make<GameManager>("GameManager");
         gm.m_leaderboardID = earth ? LeaderboardID.ID.HighscoreEarth : LeaderboardID.ID.HighscoreMars;
 
-        ctx.Customization = BuildCustomization();
+        BuildCustomization();
         ctx.Rocket = BuildRocket(setup, top);
 
         Kit.Make<InputManager>("InputManager");
@@ -67,8 +67,7 @@ static partial class Scenes
         var flash = Kit.Image("ExplosionFlash", null);
         flash.color = new Color(1, 1, 1, 0.8f);
         flash.enabled = false;
-        ctx.ExplosionFlash = flash.gameObject.AddComponent<ExplosionFlash>();
-        ctx.ExplosionFlash.m_flashTime = 0.6f;
+        flash.gameObject.AddComponent<ExplosionFlash>().m_flashTime = 0.6f;
     }
 
     static CameraFollow.PlanetAdjustments Adjust(float lookY, float moveY, float moveZ, float zPerStage)
@@ -440,13 +439,4 @@ static partial class Scenes
         audio.m_capsuleFallSource = Source("CapsuleFall", Kit.Sound("capsuleFall", 2f), true);
         audio.m_perfectSource = Source("Perfect", c.perfectHit, false);
     }
-}
-
-/// <summary>What the world side hands the UI side.</summary>
-partial class SceneContext
-{
-    public Camera MainCamera;
-    public Rocket Rocket;
-    public RocketCustomization Customization;
-    public ExplosionFlash ExplosionFlash;
 }

@@ -61,7 +61,9 @@ static partial class Scenes
 }
 
 /// <summary>What the world and UI builders of one game scene hand each other.</summary>
-partial class SceneContext
+class SceneContext
 {
     public Planet.Type Planet;
+    public Camera MainCamera;
+    public Rocket Rocket;
 }
