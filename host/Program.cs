@@ -68,8 +68,8 @@ public static class Program
         {
             case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
             case "tap": Pointer(true); Pointer(false); break;
-            case "down": Pointer(true); break;
-            case "up": Pointer(false); break;
+            case "down": if (arg.Length > 0) Press(arg); else Pointer(true); break;
+            case "up": if (s_pressed != null) Release(arg == s_pressed.name); else Pointer(false); break;
             case "click": Click(arg); break;
             case "swipe": Swipe(arg == "left" ? -1 : 1); break;
             case "key": Key(Enum.Parse<KeyCode>(arg, true)); break;
@@ -113,30 +113,50 @@ public static class Program
         EngineHost.Frame();
     }
 
+    static GameObject s_pressed;
+
     /// <summary>Presses the active UI element of that name as the EventSystem would: pointer down,
     /// a frame, pointer up and click.</summary>
     public static void Click(string name)
+    {
+        if (Press(name)) Release(true);
+    }
+
+    /// <summary>Pointer down on the active UI element of that name; it stays pressed until up.</summary>
+    static bool Press(string name)
     {
         var target = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.name == name)?.gameObject;
         if (target == null)
         {
             Console.WriteLine("no active element named " + name);
-            return;
+            return false;
         }
-        var system = EventSystem.current;
-        if (system != null) system.hoveredObject = target;
-        var data = new PointerEventData(system) { position = Centre };
+        s_pressed = target;
+        if (EventSystem.current != null) EventSystem.current.hoveredObject = target;
         Input.mousePosition = Centre;
         Input.SetMouseButton(0, true);
-        foreach (var h in target.GetComponents<IPointerDownHandler>()) Handle(() => h.OnPointerDown(data));
+        foreach (var h in target.GetComponents<IPointerDownHandler>()) Handle(() => h.OnPointerDown(Data()));
         EngineHost.Frame();
-        Input.SetMouseButton(0, false);
-        foreach (var h in target.GetComponents<IPointerUpHandler>()) Handle(() => h.OnPointerUp(data));
-        if (target.activeInHierarchy)
-            foreach (var h in target.GetComponents<IPointerClickHandler>()) Handle(() => h.OnPointerClick(data));
-        EngineHost.Frame();
-        if (system != null) system.hoveredObject = null;
+        return true;
     }
+
+    /// <summary>Pointer up on the pressed element: over it, a click follows; off it, the pointer
+    /// leaves it first and there is no click.</summary>
+    static void Release(bool over)
+    {
+        var target = s_pressed;
+        s_pressed = null;
+        Input.SetMouseButton(0, false);
+        if (!over)
+            foreach (var h in target.GetComponents<IPointerExitHandler>()) Handle(() => h.OnPointerExit(Data()));
+        foreach (var h in target.GetComponents<IPointerUpHandler>()) Handle(() => h.OnPointerUp(Data()));
+        if (over && target.activeInHierarchy)
+            foreach (var h in target.GetComponents<IPointerClickHandler>()) Handle(() => h.OnPointerClick(Data()));
+        EngineHost.Frame();
+        if (EventSystem.current != null) EventSystem.current.hoveredObject = null;
+    }
+
+    static PointerEventData Data() => new PointerEventData(EventSystem.current) { position = Centre };
 
     /// <summary>A handler's exception is logged and the run goes on, as the EventSystem does.</summary>
     static void Handle(Action handler)

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>The menu economy through the start: stages, passengers, customization and gacha.</summary>
@@ -105,11 +104,7 @@ public class MenuEconomyTests
         // Held down for 0.7 s, the button buys once, then after 0.225 s and every 0.125 s: 3 more.
         using (var play = Start("i|CoinAmount|1000\ni|EngineCount|9\n"))
         {
-            var button = Main.m_buttonAddPeople.GetComponent<ButtonAddPeople>();
-            button.OnPointerDown(new PointerEventData(EventSystem.current));
-            play.Run("wait 0.7");
-            button.OnPointerUp(new PointerEventData(EventSystem.current));
-            play.Run("wait 1");
+            play.Run("down ButtonAddPeople\nwait 0.7\nup ButtonAddPeople\nwait 1");
             Assert.Equal(5, ResourceManager.CurrentPeopleInRocket);
         }
 
@@ -214,12 +209,7 @@ public class MenuEconomyTests
         // Dragging off the pressed button cancels the purchase.
         using (var play = Start("i|CoinAmount|400\n"))
         {
-            play.Run("click ButtonOpenCustomizationPage\nwait 1\nclick ButtonOpenGachaPage\nwait 1");
-            var buy = IngameUIManager.Instance.GachaPage.m_buyButton;
-            var data = new PointerEventData(EventSystem.current);
-            buy.OnPointerDown(data);
-            buy.OnPointerExit(data);
-            buy.OnPointerUp(data);
+            play.Run("click ButtonOpenCustomizationPage\nwait 1\nclick ButtonOpenGachaPage\nwait 1\ndown ButtonBuyGacha\nup");
             Assert.Contains("coins 400", play.Run("wait 7\nstate"));
         }
     }
