@@ -469,7 +469,7 @@ namespace UnityEngine
         public static float fixedTime { get; internal set; }
         public static int frameCount { get; private set; }
         public static float time => EngineHost.s_inFixedUpdate ? fixedTime : s_time;
-        public static float deltaTime => EngineHost.s_inFixedUpdate ? fixedDeltaTime * timeScale : s_deltaTime;
+        public static float deltaTime => EngineHost.s_inFixedUpdate ? fixedDeltaTime : s_deltaTime;
         public static float unscaledTime => s_unscaledTime;
 
         internal static void Advance()
