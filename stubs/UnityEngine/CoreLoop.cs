@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-
         internal static IEnumerable<Component> AllComponents(bool activeOnly) =>
             s_components.Where(c => !c.m_destroyed && (!activeOnly || c.gameObject.activeInHierarchy)).ToArray();
 
