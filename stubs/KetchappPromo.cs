@@ -1,5 +1,5 @@
-// Stand-in for the promo-square SDK that src calls as KetchappPromo, written for this project from how src calls it;
-// not the vendor's code. Nothing is shown: each call logs what it would do.
+// Stand-in for the promo-square SDK that src calls as KetchappPromo, written for this project from
+// how src calls it; not the vendor's code. Nothing is shown: each call logs what it would do.
 using UnityEngine;
 
 public static class KetchappPromo
