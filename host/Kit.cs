@@ -43,11 +43,11 @@ static class Kit
     }
 
     /// <summary>A button whose onClick calls method on target, as a scene wires it.</summary>
-    public static Button Button(string name, Transform parent, UnityEngine.Object target = null, string method = null, object argument = null, bool active = true)
+    public static Button Button(string name, Transform parent, UnityEngine.Object target = null, string method = null, bool active = true)
     {
         var b = Ui(name, parent, active).AddComponent<Button>();
         b.gameObject.AddComponent<Image>();
-        if (target != null) b.onClick.AddPersistentListener(target, method, argument);
+        if (target != null) b.onClick.AddPersistentListener(target, method);
         return b;
     }
 

@@ -103,7 +103,7 @@ static partial class Scenes
     /// <summary>A button with the click sound every button of the scene carries.</summary>
     static Button UiButton(string name, Transform parent, Object target, string method, bool active = true)
     {
-        var b = Kit.Button(name, parent, target, method, null, active);
+        var b = Kit.Button(name, parent, target, method, active);
         b.gameObject.AddComponent<ButtonClickAudio>();
         return b;
     }

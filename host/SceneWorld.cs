@@ -376,9 +376,8 @@ static partial class Scenes
         string name = origin == Planet.Type.Earth ? "Mars" : origin == Planet.Type.Mars ? "Europa" : "Earth";
         var planet = Kit.Make<IngamePlanet>("Planet" + name);
         planet.transform.position = new Vector3(600, 3000, 0);
-        // The surface top is 15 above the centre, well under the landing distance (66): a landed
-        // capsule falls on through it (no collisions here), and its first colonists, spawned 3 s
-        // later, still find the ground.
+        // The surface top is 15 above the centre, well under the landing distance (66), so the
+        // landed capsule comes to rest on it and its colonists find the ground below them.
         var surface = Kit.Mesh("Surface", planet.transform, Vector3.zero, new Vector3(60, 30, 60));
         surface.gameObject.layer = MarsLayer;
         surface.gameObject.AddComponent<BoxCollider>();

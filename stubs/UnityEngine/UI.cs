@@ -12,24 +12,21 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
 
     // Listeners added in code (AddListener) belong to this object only and are not copied by
-    // Instantiate. Calls set up as a scene would (AddPersistentListener: a target object, the name of
-    // one of its methods and an optional argument) are kept in plain fields, so a clone calls its own
-    // copy of the target.
+    // Instantiate. Calls set up as a scene would (AddPersistentListener: a target object and the name
+    // of one of its methods) are kept in plain fields, so a clone calls its own copy of the target.
     [Serializable]
     public class UnityEvent
     {
         public List<Object> persistentTargets = new List<Object>();
         public List<string> persistentMethods = new List<string>();
-        public List<object> persistentArguments = new List<object>();
         [NonSerialized] List<UnityAction> m_listeners;
 
         public void AddListener(UnityAction call) => Listeners().Add(call);
 
-        public void AddPersistentListener(Object target, string methodName, object argument = null)
+        public void AddPersistentListener(Object target, string methodName)
         {
             persistentTargets.Add(target);
             persistentMethods.Add(methodName);
-            persistentArguments.Add(argument);
         }
 
         public void Invoke()
@@ -38,13 +35,10 @@ namespace UnityEngine.Events
             {
                 Object target = persistentTargets[i];
                 if (target == null) continue;
-                object arg = persistentArguments[i];
-                object[] args = arg == null ? new object[0] : new[] { arg };
-                Type[] types = arg == null ? Type.EmptyTypes : new[] { arg.GetType() };
                 var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                MethodInfo m = target.GetType().GetMethod(persistentMethods[i], flags, null, types, null);
+                MethodInfo m = target.GetType().GetMethod(persistentMethods[i], flags, null, Type.EmptyTypes, null);
                 if (m == null) Debug.LogError("UnityEvent: no method " + persistentMethods[i] + " on " + target);
-                else m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+                else m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
             foreach (UnityAction call in Listeners().ToArray()) call();
         }
