@@ -120,7 +120,7 @@ public class GameOverPage : UIPage
     {
         // Audio is muted while the ad plays; it is only re-enabled by the result handlers, and
         // only if the player's setting allows it.
-        AudioManager.SetAudioState(false);
+        AudioManager.SetAudioState(false, false);
         AdManager.ShowRewardedVideo();
     }
 

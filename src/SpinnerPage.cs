@@ -211,7 +211,7 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
         AdManager.OnRewardedAdFailed += OnVideoFailed;
         // Game audio is muted during the ad and turned back on afterwards only if the player's
         // setting allows it.
-        AudioManager.SetAudioState(false);
+        AudioManager.SetAudioState(false, false);
 
         AdManager.ShowRewardedVideo();
     }

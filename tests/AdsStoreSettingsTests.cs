@@ -21,11 +21,13 @@ public class AdsStoreSettingsTests
         AdManager.KetchappSquareTimes = 0;
     }
 
-    static void AllSourcesMuted()
+    /// <summary>The saved sound setting and every source's mute state agree with it.</summary>
+    static void SoundIs(bool on)
     {
         var sources = Object.FindObjectsOfType<AudioSource>();
         Assert.NotEmpty(sources);
-        Assert.All(sources, s => Assert.True(s.mute));
+        Assert.All(sources, s => Assert.Equal(!on, s.mute));
+        Assert.Equal(on, SaveData.AudioEnabled());
     }
 
     [Fact]
@@ -42,6 +44,7 @@ public class AdsStoreSettingsTests
             Assert.Contains(total / prize, new[] { 2, 3, 5, 10 });
 
             Assert.Contains("coins " + total + " ", play.Run("click SpinnerButtonCollect\nwait 1\nstate"));
+            SoundIs(true);
             Assert.Equal(14400f, PlayerPrefs.GetFloat("SpinnerTimeLeft"));
             Assert.Contains("SpinnerHoursText: 3", play.Run("click SpinnerOpenButton\nwait 1\ntexts"));
         }
@@ -90,6 +93,7 @@ public class AdsStoreSettingsTests
             int coins = SaveData.GetCoinAmount();
             Assert.Contains("AdResultText: " + reward + " coins received!", play.Run("click ButtonShowRewardedVideo\ntexts"));
             Assert.Equal(coins + reward, SaveData.GetCoinAmount());
+            SoundIs(true);
 
             Heyzap.HZIncentivizedAd.Fetched = false;
             string none = play.Run("click ButtonCloseAdResult\nclick ButtonShowRewardedVideo\ntexts");
@@ -159,7 +163,7 @@ public class AdsStoreSettingsTests
             Assert.Contains("no active element named SocialButtonLeaderboard", page);
             Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.example.app", page);
             Assert.Contains("AudioOffText: SOUND OFF", page);
-            AllSourcesMuted();
+            SoundIs(false);
 
             play.Run("click SocialButtonSignin\nwait 3");
             Program.Start(play.Data, RuntimePlatform.Android, 1);
@@ -167,7 +171,7 @@ public class AdsStoreSettingsTests
             Assert.Contains("no active element named SocialButtonSignin", again);
             Assert.Contains("PlayGames: would show achievements", again);
             Assert.Contains("AudioOffText: SOUND OFF", again);
-            AllSourcesMuted();
+            SoundIs(false);
         }
     }
 }
