@@ -68,35 +68,33 @@ public class PlanetTests
         }
     }
 
+    /// <summary>Below and at the scores where the minus test and the reach test turn true.</summary>
+    static void ReachedFrom(int minus, int reach)
+    {
+        var gm = GameManager.Instance;
+        ScoreAt(minus - 1);
+        Assert.False(gm.IsPlanetReachedMinus());
+        ScoreAt(minus);
+        Assert.True(gm.IsPlanetReachedMinus());
+        ScoreAt(reach - 1);
+        Assert.False(gm.IsPlanetReached());
+        ScoreAt(reach);
+        Assert.True(gm.IsPlanetReached());
+    }
+
     [Fact]
     public void TheReachScoreIsWeightedByThePlanetAndTheMinusTestComes500Earlier()
     {
         using (var play = new Play(prefs: Seen))
         {
             play.Run("wait 2");
-            var gm = GameManager.Instance;
-            ScoreAt(1999);
-            Assert.False(gm.IsPlanetReachedMinus());
-            ScoreAt(2000);
-            Assert.True(gm.IsPlanetReachedMinus());
-            ScoreAt(2499);
-            Assert.False(gm.IsPlanetReached());
-            ScoreAt(2500);
-            Assert.True(gm.IsPlanetReached());
+            ReachedFrom(2000, 2500);
         }
         // From Mars, Europa's 7500 is reached by a third of it.
         using (var play = new Play(prefs: Seen + "i|CurrentPlanet|1\ni|HasAccessedMarsBefore|1\n"))
         {
             play.Run("wait 2");
-            var gm = GameManager.Instance;
-            ScoreAt(2333);
-            Assert.False(gm.IsPlanetReachedMinus());
-            ScoreAt(2334);
-            Assert.True(gm.IsPlanetReachedMinus());
-            ScoreAt(2499);
-            Assert.False(gm.IsPlanetReached());
-            ScoreAt(2500);
-            Assert.True(gm.IsPlanetReached());
+            ReachedFrom(2334, 2500);
         }
     }
 
