@@ -20,6 +20,10 @@ public class AudioManager : SingletonBehaviour<AudioManager>
 
     public void PlayMarsMusic()
     {
+        if (Clips.reachMars.Length == 0)
+        {
+            return;
+        }
         int clipIndex = Random.Range(0, Clips.reachMars.Length);
         PlaySFX(Clips.reachMars[clipIndex], 1f, 1f, true);
     }

@@ -168,7 +168,7 @@ public class CameraFollow : SingletonBehaviour<CameraFollow> {
         float damp = 1f;
 
         while(timer < time) {
-            timer += Time.deltaTime / time;
+            timer += Time.deltaTime;
 
             damp *= damper;
 

@@ -273,6 +273,8 @@ public class Engine : MonoBehaviour {
         if (transform.position.y < -0.1f) {
             RocketEffects.Instance.GenerateGenericExplosion(transform.position);
             Destroy(gameObject);
+            // ExplodeSequence would otherwise spawn a second explosion later this frame.
+            StopAllCoroutines();
         }
     }
 }

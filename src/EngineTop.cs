@@ -117,10 +117,10 @@ public class EngineTop : MonoBehaviour {
         float timer = 0;
 
         while (timer < 1) {
+            timer += Time.deltaTime / fadeTime;
             foreach (AnimationState state in m_animator) {
                 state.speed = Mathf.Lerp(0, 1, timer);
             }
-            timer += Time.deltaTime / fadeTime;
             yield return null;
         }
     }

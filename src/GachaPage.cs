@@ -25,6 +25,8 @@ public class GachaPage : MonoBehaviour
 
     public ScrollingLoopingText m_loopingText;
 
+    private Coroutine m_sequence;
+
     public void Open()
     {
         m_content.SetActive(true);
@@ -34,7 +36,12 @@ public class GachaPage : MonoBehaviour
         m_loopingText.Initialize();
 
         m_animator.Play(m_animClipAppear.name);
-        StartCoroutine(OpenSequence());
+        // Only the latest of the open and close sequences runs, so neither acts after the other.
+        if (m_sequence != null)
+        {
+            StopCoroutine(m_sequence);
+        }
+        m_sequence = StartCoroutine(OpenSequence());
         m_closeButton.SetActive(true);
         SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Close;
     }
@@ -58,7 +65,11 @@ public class GachaPage : MonoBehaviour
         m_animator.Play(m_animClipDisappear.name);
         // Back now returns to closing the customization page, which sits beneath this overlay.
         SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = SingletonBehaviour<IngameUIManager>.Instance.CloseCustomizationPage;
-        StartCoroutine(CloseSequence());
+        if (m_sequence != null)
+        {
+            StopCoroutine(m_sequence);
+        }
+        m_sequence = StartCoroutine(CloseSequence());
     }
 
     IEnumerator CloseSequence()

@@ -72,7 +72,7 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet> {
 
             // Checked after the random 5 to 15 s wait, so the state may have changed during the
             // delay; only one bubble shows at a time.
-            if (!m_speechBubbleActive && !LandedOnEarth) {
+            if (!m_speechBubbleActive && !LandedOnEarth && PeopleOnPlanet.Count > 0) {
                 int rand = Random.Range(0, PeopleOnPlanet.Count);
 
                 SetSpeechBubbleActive(true);

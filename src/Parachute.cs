@@ -88,14 +88,14 @@ public class Parachute : MonoBehaviour {
             if (distance < m_distanceToPlanetForLanding) {
                 SingletonBehaviour<GameManager>.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
                 Land();
+                return;
             }
         }
 
-        // The ground check runs even after a planet landing this frame, so below y = 3
-        // LandedOnEarth is set after Land has already run.
+        // LandedOnEarth is set before Land, which reads it to choose whether to show buttons.
         if (transform.position.y < 3) {
-            Land();
             SingletonBehaviour<IngamePlanet>.Instance.LandedOnEarth = true;
+            Land();
         }
     }
     

@@ -325,8 +325,8 @@ public class PeopleOnPlanet : MonoBehaviour {
 				transform.position = pos;
 
 				RaycastHit hit;
-				// Hits only the "Mars" layer; with no hit the colonist keeps the raised position
-				// for that step.
+				// Hits only the "Mars" layer; with no hit the colonist drops back to its walking
+				// height.
 				if (Physics.Raycast(transform.position, -Vector3.up, out hit, 150f, 1 << LayerMask.NameToLayer("Mars"))) {
 					pos = hit.point;
 					// Hovers half a unit above the hit point.
@@ -335,9 +335,13 @@ public class PeopleOnPlanet : MonoBehaviour {
 
 					// Aligns to the slope only at the first hit so it does not tilt at every step.
 					if (!m_rotated) {
-						transform.rotation = Quaternion.FromToRotation(transform.up, hit.normal);
+						transform.rotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
 						m_rotated = true;
 					}
+				}
+				else {
+					pos.y -= 5f;
+					transform.position = pos;
 				}
 
 				// Dividing by m_moveTime makes the timer reach 1 after m_moveTime seconds, ending

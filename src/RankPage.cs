@@ -14,9 +14,8 @@ public class RankPage : UIPage
         // Spawn ranks
         int m_people = 0;
         int m_rankIndex = 0;
-        // Stays null for origins other than Earth and Mars, so the loop below needs one of those
-        // two origins.
-        Rank[] m_library = null;
+        // Stays empty for origins other than Earth and Mars, which have no ranks to list.
+        Rank[] m_library = new Rank[0];
         if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
         {
             m_people = ResourceManager.CurrentPeopleInMars;

@@ -45,7 +45,8 @@ public class RocketCustomization : SingletonBehaviour<RocketCustomization>
 
 	public void ReInitializeGachaList()
 	{
-		// This appends to the current list without clearing it first.
+		// Undrawn items from the last reel are dropped first, so each item is in the list once.
+		m_itemsInGacha.Clear();
 		for (int i = 0; i < Items.Length; i++)
 		{
 			m_itemsInGacha.Add( Items[i] );

@@ -56,7 +56,7 @@ public class ScrollingLoopingText : MonoBehaviour
     private IEnumerator Scroll()
     {
         float m_height = m_text.rect.height;
-        Vector3 m_startPos = m_text.position;
+        Vector3 m_startPos = m_text.anchoredPosition;
 
         float m_scrollPos = 0;
         while (true)

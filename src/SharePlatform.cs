@@ -102,7 +102,7 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         AndroidJavaClass _androidJavaURI = new AndroidJavaClass("android.net.Uri");
         // The file URI uses the same path that was written just above, so the two must stay in
         // step.
-        AndroidJavaObject _androidJavaFile = _androidJavaURI.CallStatic<AndroidJavaObject>("parse", "file:///" + Application.persistentDataPath + "/rocket-screenshot.png");
+        AndroidJavaObject _androidJavaFile = _androidJavaURI.CallStatic<AndroidJavaObject>("parse", "file://" + Application.persistentDataPath + "/rocket-screenshot.png");
 
         _androidJavaObject.Call<AndroidJavaObject>("setType", "image/*");
         _androidJavaObject.Call<AndroidJavaObject>("putExtra", _androidJavaClass.GetStatic<string>("EXTRA_STREAM"), _androidJavaFile);

@@ -42,6 +42,7 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
 
     private Spinner.SpinType m_currentSpinType;
     private bool m_hadFreeSpin;
+    private Coroutine m_closeRoutine;
 
     bool m_down = false;
     bool m_wasDown = false;
@@ -68,6 +69,11 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
         // becomes ready later.
         m_hadFreeSpin = SpinnerTimer.FreeSpinActive;
 
+        // A close still under way would hide the page once the appear clip ends.
+        if (m_closeRoutine != null)
+        {
+            StopCoroutine(m_closeRoutine);
+        }
         m_content.SetActive(true);
         m_animator.Play(m_appearClip.name);
 
@@ -274,7 +280,7 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
         m_swipeTutorial.SetActive(false);
 
         m_animator.Play(m_disappearClip.name);
-        StartCoroutine(CloseSequence());
+        m_closeRoutine = StartCoroutine(CloseSequence());
 
         IngameUIManager.Instance.SetDefaultBackButtonAction();
 

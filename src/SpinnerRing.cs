@@ -77,9 +77,8 @@ public class SpinnerRing : MonoBehaviour
     {
         while (true)
         {
-            // The force is scaled by the fixed step but applied once per rendered frame, so idle
-            // speed grows with frame rate.
-            m_rb.AddTorque(Vector3.forward * m_idleForce * Time.fixedDeltaTime, ForceMode.VelocityChange);
+            // Applied once per rendered frame, so the force is scaled by that frame's time.
+            m_rb.AddTorque(Vector3.forward * m_idleForce * Time.deltaTime, ForceMode.VelocityChange);
             yield return null;
         }
     }

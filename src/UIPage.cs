@@ -12,8 +12,15 @@ public class UIPage : MonoBehaviour
     public AnimationClip m_animAppear;
     public AnimationClip m_animDisappear;
 
+    private Coroutine m_hideRoutine;
+
     public virtual void Open()
     {
+        // A close still under way would hide the page once the appear animation ends.
+        if (m_hideRoutine != null)
+        {
+            StopCoroutine(m_hideRoutine);
+        }
         m_content.SetActive(true);
         m_animParent.Play(m_animAppear.name);
 
@@ -22,7 +29,7 @@ public class UIPage : MonoBehaviour
 
     public virtual void Close()
     {
-        StartCoroutine(WaitAndHide());
+        m_hideRoutine = StartCoroutine(WaitAndHide());
 
         // The back button is reset at once, while the content only hides once the animation ends.
         IngameUIManager.Instance.SetDefaultBackButtonAction();

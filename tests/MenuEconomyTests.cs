@@ -166,6 +166,16 @@ public class MenuEconomyTests
         string owned = string.Concat(Owned("Retro").Select(n => $"i|OwnsItem-{n}|1\n"));
         using (var play = Start("i|CoinAmount|1000\n" + owned))
         {
+            // On a screen-space canvas, which sits at the screen's centre, the scrolling text
+            // keeps its place; closed during its appear clip, the overlay leaves the camera on.
+            var gacha = Object.FindObjectOfType<GachaPage>();
+            gacha.transform.root.position = new Vector3(540, 960, 0);
+            play.Run("click ButtonOpenCustomizationPage\nwait 1\nclick ButtonOpenGachaPage\nwait 1");
+            var text = gacha.m_loopingText.GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.transform.parent == gacha.m_loopingText.transform);
+            Assert.Equal(0, text.GetComponent<RectTransform>().anchoredPosition.x);
+            play.Run("click ButtonCloseGachaPage\nwait 1\nclick ButtonOpenGachaPage\nclick ButtonCloseGachaPage\nwait 1");
+            Assert.True(gacha.m_camera.activeSelf);
+
             string output = play.Run("click ButtonOpenCustomizationPage\nwait 1\nclick ButtonOpenGachaPage\nwait 1\ntexts\nclick ButtonBuyGacha\nclick ButtonBuyGacha\nstate");
             Assert.Contains("GachaPriceText: 400", output);
             Assert.Contains("coins 600", output);

@@ -121,7 +121,7 @@ public class SocialShareTimeTests
             string end = play.Run("wait 2\n" + Flight(5) + "\nwait 30\nclick ButtonShareScreenshot\nclick ButtonOpenFacebook");
             string png = Path.Combine(play.Data, "rocket-screenshot.png");
             AssertPng(png, Screen.width, Screen.height);
-            Assert.Contains("android.net.Uri.parse(file:///" + png + ")", end);
+            Assert.Contains("android.net.Uri.parse(file://" + png + ")", end);
             Assert.Contains(SharedText(end), Texts(SharePlatform.Instance.RandomNewRecordText));
             Assert.Contains("startActivity(android.content.Intent.createChooser(android.content.Intent, Share))", end);
 

@@ -57,6 +57,8 @@ public class StartFlightTests
             }
             Assert.True(Rocket.Instance.HasParachuteOpened);
             Assert.True(IngamePlanet.Instance.LandedOnEarth);
+            // With five stages Mars is not open, and an Earth landing does not show its button.
+            Assert.False(IngameUIManager.Instance.MainPage.m_buttonPlanets.activeSelf);
 
             int score = GameManager.Instance.Score;
             Assert.Equal((int)(peak * 3), score);
