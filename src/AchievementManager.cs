@@ -91,7 +91,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
   public void OnEngineChanged(float scale)
   {
     // A scale below 0.04 only triggers the check; Awesome Burn still needs one engine or fewer.
-    if (scale < 0.04f)
+    if (scale < Constants.PerfectScale3)
       ReportAwesomeBurn();
   }
 

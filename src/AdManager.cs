@@ -100,7 +100,7 @@ public class AdManager
     {
         // This returns true on every third call (false, false, true). A completed rewarded ad
         // resets the count and restarts the cycle.
-        if (RewardAdTimes >= 2)
+        if (RewardAdTimes >= Constants.RewardAdInterval)
         {
             RewardAdTimes = 0;
             return true;
@@ -119,7 +119,7 @@ public class AdManager
 
         // On Android or at widths of 641 or less, this returns early and the call is not counted.
         // Otherwise the square shows on every second call.
-        if (KetchappSquareTimes >= 1)
+        if (KetchappSquareTimes >= Constants.TelbetorSquareInterval)
         {
             Debug.Log("Should show ketchapp square...");
             float squareWidth = 120;

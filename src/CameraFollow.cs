@@ -114,13 +114,13 @@ public class CameraFollow : SingletonBehaviour<CameraFollow> {
 
     void HandleGameOver() {
         if (!m_ended) {
-            m_lookAtTarget.x = Mathf.Clamp(GameManager.Instance.Score * 0.22f / 3f, 0f, 65f);
-            m_lookAtTarget.y = GameManager.Instance.Score / 3f * 0.8f + 5f;
+            m_lookAtTarget.x = Mathf.Clamp(GameManager.Instance.Score * 0.22f / Constants.ScoreModifier, 0f, 65f);
+            m_lookAtTarget.y = GameManager.Instance.Score / Constants.ScoreModifier * 0.8f + 5f;
             m_lookAtTarget.z = 7f;
 
-            m_moveTarget.y = GameManager.Instance.Score * 0.3f / 3f;
+            m_moveTarget.y = GameManager.Instance.Score * 0.3f / Constants.ScoreModifier;
             m_moveTarget.y = Mathf.Clamp(m_moveTarget.y, 3f, float.PositiveInfinity);
-            m_moveTarget.z = -(GameManager.Instance.Score * 3f / 3f) - 20;
+            m_moveTarget.z = -(GameManager.Instance.Score * 3f / Constants.ScoreModifier) - 20;
             m_moveTarget.z = Mathf.Clamp(m_moveTarget.z, float.NegativeInfinity, 65f);
 
             m_ended = true;

@@ -64,12 +64,12 @@ public class GameManager : SingletonBehaviour<GameManager> {
     void Update() {
         // Height times 3 truncated to int; a rocket at y = 10.5 gives 31. The running maximum
         // keeps the highest value reached.
-        m_previousScore = Mathf.Max(m_previousScore, (int)(SingletonBehaviour<Rocket>.Instance.transform.position.y * 3));
+        m_previousScore = Mathf.Max(m_previousScore, (int)(SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier));
 
         if (!m_peakAchieved) {
             // Once current height falls below the stored peak the run is over; this block runs
             // only once per scene because m_peakAchieved stays true.
-            if (m_previousScore > SingletonBehaviour<Rocket>.Instance.transform.position.y * 3) {
+            if (m_previousScore > SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier) {
                 m_peakAchieved = true;
                 SaveData.SaveBestScore(Score);
                 SingletonBehaviour<IngameUIManager>.Instance.OnPeakAchieved();

@@ -18,7 +18,7 @@ public class HighscoreMarker : SingletonBehaviour<HighscoreMarker> {
         pos.x = -100;
         // Converts the score back to height by reversing GameManager's multiply by 3: a best of
         // 300 puts the marker at y = 100.
-        pos.y = bestScore / 3f;
+        pos.y = bestScore / Constants.ScoreModifier;
         transform.position = pos;
 
         StartCoroutine(Move());

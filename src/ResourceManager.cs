@@ -8,7 +8,7 @@ using System;
 public class ResourceManager : SingletonBehaviour<ResourceManager>
 {
     public static int CustomizationItemCost = 400;
-    public static int CoinStartAmount = 0;
+    public static int CoinStartAmount = Constants.StartCoinAmount;
     public static int CurrentPeoplePrice = 1;
 
     public static Action<int> OnCoinAmountChanged;

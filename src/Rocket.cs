@@ -298,20 +298,20 @@ public class Rocket : SingletonBehaviour<Rocket>
 			float pauseTime = 0f;
 			// A lower Scale at the tap means better timing. Below 0.04, 0.07 and 0.1 the tap earns
 			// a 1 s, 0.75 s or 0.5 s pause. From 0.1 up there is no bonus.
-			if (Engine.Scale < 0.04f)
+			if (Engine.Scale < Constants.PerfectScale3)
 			{
 				SingletonBehaviour<RocketEffects>.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect3);
-				pauseTime = 1f;
+				pauseTime = Constants.PerfectPauseTime3;
 			}
-			else if (Engine.Scale < 0.07f)
+			else if (Engine.Scale < Constants.PerfectScale2)
 			{
 				SingletonBehaviour<RocketEffects>.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect2);
-				pauseTime = 0.75f;
+				pauseTime = Constants.PerfectPauseTime2;
 			}
-			else if (Engine.Scale < 0.1f)
+			else if (Engine.Scale < Constants.PerfectScale1)
 			{
 				SingletonBehaviour<RocketEffects>.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect1);
-				pauseTime = 0.5f;
+				pauseTime = Constants.PerfectPauseTime1;
 			}
 
 			Engine.Use();
@@ -420,7 +420,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 				}
 
 				// Thrust is applied along the rocket's forward axis, scaled down by 100.
-				RB.AddForce(transform.forward.normalized * CurrentThrust * 0.01f, ForceMode.Force);
+				RB.AddForce(transform.forward.normalized * CurrentThrust * Constants.ForceModifier, ForceMode.Force);
 				break;
 		}
 	}

@@ -314,15 +314,15 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		SetBasicFlameScale(0);
 		if (type == PerfectParticle.Perfect1)
 		{
-			StartCoroutine( PlayParticleThenStop(FlameEffectVariables.ParticlePerfect1, 0.5f ));
+			StartCoroutine( PlayParticleThenStop(FlameEffectVariables.ParticlePerfect1, Constants.PerfectPauseTime1 ));
 		}
 		else if (type == PerfectParticle.Perfect2)
 		{
-			StartCoroutine(PlayParticleThenStop(FlameEffectVariables.ParticlePerfect2, 0.75f));
+			StartCoroutine(PlayParticleThenStop(FlameEffectVariables.ParticlePerfect2, Constants.PerfectPauseTime2));
 		}
 		else if (type == PerfectParticle.Perfect3)
 		{
-			StartCoroutine(PlayParticleThenStop(FlameEffectVariables.ParticlePerfect3, 1.0f));
+			StartCoroutine(PlayParticleThenStop(FlameEffectVariables.ParticlePerfect3, Constants.PerfectPauseTime3));
 		}
 	}
 

@@ -27,7 +27,7 @@ public class SpinnerTimer : MonoBehaviour
         float passedTime = SingletonBehaviour<TimeManager>.Instance.SecondsSinceSuspend;
         // Takes the saved time left, or 4 hours (14400 s) if none is saved, and subtracts the time
         // spent away.
-        float cachedTimeToSpin = PlayerPrefs.GetFloat(m_keyID, 60 * 60 * 4);
+        float cachedTimeToSpin = PlayerPrefs.GetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);
         TimeLeftForSpinInSeconds = cachedTimeToSpin - passedTime;
     }
 
@@ -56,7 +56,7 @@ public class SpinnerTimer : MonoBehaviour
 
     private void OnUnpause(int secondsSinceSuspend)
     {
-        float cachedTimeToSpin = PlayerPrefs.GetFloat(m_keyID, 60 * 60 * 4);
+        float cachedTimeToSpin = PlayerPrefs.GetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);
         TimeLeftForSpinInSeconds = cachedTimeToSpin - secondsSinceSuspend;
     }
 
@@ -76,9 +76,9 @@ public class SpinnerTimer : MonoBehaviour
 
     public void ResetTimer()
     {
-        // 14400 s is 4 hours, the same default used when nothing is saved.
-        TimeLeftForSpinInSeconds = 14400;
-        PlayerPrefs.SetFloat(m_keyID, 14400);
+        // The full cooldown, the same default used when nothing is saved.
+        TimeLeftForSpinInSeconds = Constants.FreeSpinCooldownInSeconds;
+        PlayerPrefs.SetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);
     }
 
     public static void SetTimerToZero()

@@ -36,7 +36,7 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
         if (m_engines >= 10)
             m_consoleMultiplier = 2f;
 
-        if (scale < 0.1f * m_consoleMultiplier)
+        if (scale < Constants.PerfectScale1 * m_consoleMultiplier)
         {
             // Pitch
             if (m_perfectsInRow >= 1)
@@ -48,14 +48,14 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
             m_perfectsInRow++;
 
 
-            if (scale < 0.04f * m_consoleMultiplier)
+            if (scale < Constants.PerfectScale3 * m_consoleMultiplier)
             {
                 // Highest accuracy
                 m_textPerfect3.SetActive(true);
                 SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.perfect03, 0.75f, 1f);
                 SingletonBehaviour<CameraFollow>.Instance.Shake(0.5f, 0.95f, 2);
             }
-            else if (scale < 0.07f * m_consoleMultiplier)
+            else if (scale < Constants.PerfectScale2 * m_consoleMultiplier)
             {
                 // Medium accuracy
                 m_textPerfect2.SetActive(true);
