@@ -10,8 +10,6 @@ class CheckInstalledApps {
     private static extern int isFBInstalled();  
    
     public static int FBAppInstalled(){  
-   int isInstalled = 0;  
-   isInstalled = isFBInstalled();  
-   return isInstalled;  
+   return isFBInstalled();  
     }
 }

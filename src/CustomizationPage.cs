@@ -25,7 +25,7 @@ public class CustomizationPage : UIPage
         // with no buttons.
         for (int i = 0; i < SingletonBehaviour<RocketCustomization>.Instance.Items.Length; i++)
         {
-            GameObject spawn = Instantiate(m_buttonPrefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject spawn = Instantiate(m_buttonPrefab, Vector3.zero, Quaternion.identity);
             spawn.transform.SetParent(m_buttonParent);
             // Reset scale and position after parenting so the layout group places the button
             // regardless of the prefab's transform.

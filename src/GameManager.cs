@@ -153,9 +153,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
     }
 
     public static bool IsPlanetAccessible(Planet.Type planet) {
-        int currentPeopleInMars = ResourceManager.CurrentPeopleInMars;
-
-        return currentPeopleInMars >= Planets.GetPlanet(planet).AccessPeopleCount;
+        return ResourceManager.CurrentPeopleInMars >= Planets.GetPlanet(planet).AccessPeopleCount;
     }
 
     /// <summary>

@@ -173,8 +173,7 @@ public class GameOverPage : UIPage
     {
         // The plugin reports 1 when the app is installed; any other value falls back to the web
         // page.
-        int securityCheck = CheckInstalledApps.FBAppInstalled();
-        bool installedApp = (securityCheck == 1);
+        bool installedApp = CheckInstalledApps.FBAppInstalled() == 1;
         if (installedApp)
         {
             Application.OpenURL("fb://profile/100000000000001");

@@ -45,13 +45,13 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
         UpdateEnginePieceTexts();
         if (!SaveData.HasTutorialBeenShown())
         {
-            TutorialViewer.ShowIndividualTutorial(global::TutorialViewer.Tutorial.HowToPlay);
+            TutorialViewer.ShowIndividualTutorial(TutorialViewer.Tutorial.HowToPlay);
         }
 
         if (GameManager.CurrentPlanet.Origin == Planet.Type.Mars && !SaveData.HasAccessedMarsBefore())
         {
             SaveData.SetAccessedMarsBefore();
-            TutorialViewer.ShowIndividualTutorial(global::TutorialViewer.Tutorial.WelcomeToMars);
+            TutorialViewer.ShowIndividualTutorial(TutorialViewer.Tutorial.WelcomeToMars);
         }
 
         if (SaveData.IsNewRankWaiting())
@@ -121,7 +121,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
 
         if (GameManager.IsPlanetEnabled(Planet.Type.Mars) && !SaveData.HasMarsColonizationTutorialBeenShown())
         {
-            TutorialViewer.ShowIndividualTutorial(global::TutorialViewer.Tutorial.MarsUnlock);
+            TutorialViewer.ShowIndividualTutorial(TutorialViewer.Tutorial.MarsUnlock);
         }
     }
 
@@ -296,7 +296,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
     {
         if (!GameManager.IsPlanetAccessible(Planet.Type.Mars))
         {
-            TutorialViewer.ShowIndividualTutorial(global::TutorialViewer.Tutorial.AccessMars);
+            TutorialViewer.ShowIndividualTutorial(TutorialViewer.Tutorial.AccessMars);
             return;
         }
 

@@ -35,8 +35,7 @@ public class LoadingScreen : MonoBehaviour
         while (time < 1)
         {
             // Fades alpha from 0 to 1 over m_fadeTime; with 0.5 s, about 30 frames at 60 fps.
-            float c = Mathf.Lerp(0, 1, time);
-            imgColor.a = c;
+            imgColor.a = Mathf.Lerp(0, 1, time);
             m_image.color = imgColor;
             time += Time.deltaTime / m_fadeTime;
             yield return null;
@@ -54,8 +53,7 @@ public class LoadingScreen : MonoBehaviour
         while (time < 1)
         {
             // The fade-in keeps the image's original RGB, not the black used at full cover.
-            float c = Mathf.Lerp(1, 0, time);
-            imgColor.a = c;
+            imgColor.a = Mathf.Lerp(1, 0, time);
             m_image.color = imgColor;
             time += Time.deltaTime / m_fadeTime;
             yield return null;

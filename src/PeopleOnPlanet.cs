@@ -251,8 +251,7 @@ public class PeopleOnPlanet : MonoBehaviour {
 
 	private void Awake() {
 		// Scales the size by 0.9 to 1, so a colonist of scale 1 ends between 0.9 and 1.
-		float v = Random.Range(0.9f, 1f);
-		transform.localScale *= v;
+		transform.localScale *= Random.Range(0.9f, 1f);
 
 		// Direction has no y part, so the walk stays level before the ground snap; z is always
 		// negative, between -2 and -0.2, so every colonist heads the same general way with a

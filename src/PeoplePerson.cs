@@ -9,8 +9,7 @@ public class PeoplePerson : MonoBehaviour {
 	private float m_multiplier = 1f;
 
 	void Start() {
-		float v = Random.Range(0.6f, 0.9f);
-		transform.localScale *= v;
+		transform.localScale *= Random.Range(0.6f, 0.9f);
 	}
 
 	private void Update() {

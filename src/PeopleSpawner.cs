@@ -24,10 +24,7 @@ public class PeopleSpawner : MonoBehaviour {
 	private void SpawnPeople() {
 		AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.peopleAppearOnMars, 0.2f, 1f);
 
-		GameObject prefab;
-		prefab = IngamePlanet.Instance.m_personPrefab;
-
-		GameObject go = (GameObject)Instantiate(prefab, transform.position, Quaternion.identity);
+		GameObject go = Instantiate(IngamePlanet.Instance.m_personPrefab, transform.position, Quaternion.identity);
 		PeopleOnPlanet p = go.GetComponent<PeopleOnPlanet>();
 
 		// Added to the planet's list before SetOnSurface, so it stays listed even if hidden for

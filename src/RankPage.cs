@@ -12,19 +12,16 @@ public class RankPage : UIPage
     private void Start()
     {
         // Spawn ranks
-        int m_people = 0;
         int m_rankIndex = 0;
         // Stays empty for origins other than Earth and Mars, which have no ranks to list.
         Rank[] m_library = new Rank[0];
         if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
         {
-            m_people = ResourceManager.CurrentPeopleInMars;
             m_rankIndex = Ranks.GetCurrentRank().Index;
             m_library = Ranks.LibraryMars;
         }
         else if (GameManager.CurrentPlanet.Origin == Planet.Type.Mars)
         {
-            m_people = ResourceManager.CurrentPeopleInEuropa;
             m_rankIndex = Ranks.GetCurrentRank().Index;
             m_library = Ranks.LibraryEuropa;
         }

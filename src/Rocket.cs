@@ -110,7 +110,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		// burns first, and each later one is stacked on top of the one before.
 		for (int i = SaveData.GetEngineCount()-1; i >= 0; i--)
 		{
-			GameObject engineInstance = Instantiate(EngineSetup[i].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject engineInstance = Instantiate(EngineSetup[i].gameObject, Vector3.zero, Quaternion.identity);
 			Engine engineComp = engineInstance.GetComponent<Engine>();
 			engineComp.transform.parent = transform;
 			Engines.Add(engineComp);
@@ -146,7 +146,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		{
 			Destroy(m_engineTop);
 		}
-		m_engineTop = Instantiate(EngineTopPrefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+		m_engineTop = Instantiate(EngineTopPrefab.gameObject, Vector3.zero, Quaternion.identity);
 		EngineTop = m_engineTop.GetComponent<EngineTop>();
 		m_engineTop.transform.parent = transform;
 		// After the loop engineIndex is Count-1, so the top piece sits on the highest engine.

@@ -95,7 +95,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 
 	public void InstantiateTutorialObj(Vector3 pos)
 	{
-		m_tutorialObject = GameObject.Instantiate(m_tutorialPrefab.gameObject, pos, Quaternion.identity) as GameObject;
+		m_tutorialObject = GameObject.Instantiate(m_tutorialPrefab, pos, Quaternion.identity);
 		m_tutorialObject.transform.parent = SingletonBehaviour<Rocket>.Instance.transform;
 	}
 
@@ -189,8 +189,6 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 
 	public void GenerateGenericExplosion(Vector3 pos)
 	{
-		Vector3 corePos = pos;
-		corePos.y = 0.05f;
 		var explosion = GetGenericExplosion();
 		explosion.gameObject.SetActive(true);
 		explosion.Explode(pos);
@@ -208,7 +206,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		int count = 19;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject explosion = Instantiate(m_rocketExplosionPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject explosion = Instantiate(m_rocketExplosionPrefab, Vector3.zero, Quaternion.identity);
 			var explosionComp = explosion.GetComponent<ExplosionEffect>();
 			m_engineExplosions.Add(explosionComp);
 			explosionComp.Initialize();
@@ -230,7 +228,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		int count = 50;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject explosion = Instantiate(m_explosionPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject explosion = Instantiate(m_explosionPrefab, Vector3.zero, Quaternion.identity);
 			var explosionComp = explosion.GetComponent<ExplosionEffect>();
 			m_genericExplosions.Add(explosionComp);
 			explosionComp.Initialize();

@@ -115,8 +115,7 @@ public class Spinner : MonoBehaviour
     {
         for(int i = 0; i < prizes.Length; i++)
         {
-            int prize = prizes[i].CoinPrize;
-            prizes[i].CoinPrize = RoundNumber(prize);
+            prizes[i].CoinPrize = RoundNumber(prizes[i].CoinPrize);
         }
     }
 

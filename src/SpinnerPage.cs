@@ -83,7 +83,7 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
         AudioManager.Instance.PlaySFX(m_appearAudio);
 
         // Back goes to Close while the wheel is open; Close restores the default.
-        IngameUIManager.Instance.BackButtonAction = new Action(Close);
+        IngameUIManager.Instance.BackButtonAction = Close;
     }
 
     /// <summary>

@@ -124,8 +124,7 @@ public class TutorialViewer : UIPage
     {
         for (int i = 0; i < m_textsPeopleOnMars.Length; i++)
         {
-            int m_people = ResourceManager.CurrentPeopleInMars;
-            m_textsPeopleOnMars[i].text = m_people.ToString();
+            m_textsPeopleOnMars[i].text = ResourceManager.CurrentPeopleInMars.ToString();
         }
     }
 }
