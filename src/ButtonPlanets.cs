@@ -64,12 +64,12 @@ public class ButtonPlanets : MonoBehaviour
     /// <summary>
     /// Hides all icons first, so only one is ever shown.
     /// </summary>
-    private void SetIcon(GameObject obj)
+    private void SetIcon(GameObject icon)
     {
         m_iconEarth.SetActive(false);
         m_iconMars.SetActive(false);
         m_iconEuropa.SetActive(false);
 
-        obj.SetActive(true);
+        icon.SetActive(true);
     }
 }

@@ -13,13 +13,13 @@ public class EnvironmentManager : SingletonBehaviour<EnvironmentManager> {
     /// </summary>
     private void Start() {
         int maxEnvironments = m_environments.Length;
-        int randEnvior = Random.Range(0, maxEnvironments);
+        int randomIndex = Random.Range(0, maxEnvironments);
 
         for (int i = 0; i < m_environments.Length; ++i) {
             m_environments[i].SetActive(false);
         }
 
-        m_environments[randEnvior].SetActive(true);
+        m_environments[randomIndex].SetActive(true);
 
         // Collected once here, so extra planets created later are not placed by SetExtraPlanets.
         m_extraPlanets = FindObjectsOfType<ExtraPlanet>();

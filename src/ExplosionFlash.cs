@@ -32,13 +32,13 @@ public class ExplosionFlash : SingletonBehaviour<ExplosionFlash>
     private IEnumerator FlashRoutine()
     {
         m_image.enabled = true;
-        float m_time = 0;
-        while (m_time <= 1)
+        float time = 0;
+        while (time <= 1)
         {
-            m_image.color = Color.Lerp(startColor, Color.clear, m_time);
+            m_image.color = Color.Lerp(startColor, Color.clear, time);
             // m_flashTime must be above 0; at 0 the step becomes infinite and the fade ends in one
             // frame.
-            m_time += Time.deltaTime / m_flashTime;
+            time += Time.deltaTime / m_flashTime;
             yield return null;
         }
         m_image.enabled = false;

@@ -19,7 +19,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
     public EndSituation EndReason { get; private set; }
     public int Score { get; private set; }
 
-    int m_previousScore;
+    int m_peakScore;
     bool m_peakAchieved;
 
     static bool m_planetHasChanged = false;
@@ -64,12 +64,12 @@ public class GameManager : SingletonBehaviour<GameManager> {
     void Update() {
         // Height times 3 truncated to int; a rocket at y = 10.5 gives 31. The running maximum
         // keeps the highest value reached.
-        m_previousScore = Mathf.Max(m_previousScore, (int)(SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier));
+        m_peakScore = Mathf.Max(m_peakScore, (int)(SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier));
 
         if (!m_peakAchieved) {
             // Once current height falls below the stored peak the run is over; this block runs
             // only once per scene because m_peakAchieved stays true.
-            if (m_previousScore > SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier) {
+            if (m_peakScore > SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier) {
                 m_peakAchieved = true;
                 SaveData.SaveBestScore(Score);
                 SingletonBehaviour<IngameUIManager>.Instance.OnPeakAchieved();
@@ -103,7 +103,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
             }
         }
         if (!m_peakAchieved) {
-            Score = m_previousScore;
+            Score = m_peakScore;
         }
     }
 

@@ -89,19 +89,19 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet> {
         int score = SingletonBehaviour<GameManager>.Instance.Score;
         bool marsUnlock = GameManager.IsPlanetEnabled(Planet.Type.Mars);
 
-        Vector3 temp = Vector3.zero;
+        Vector3 position = Vector3.zero;
         // Moves only when the rocket is within 500 points of the next planet and Mars is enabled;
         // otherwise the position is left as is.
         if (SingletonBehaviour<GameManager>.Instance.IsPlanetReachedMinus() && marsUnlock) {
-            temp.x = score * 0.09f;
-            temp.y = score * 0.46f;
+            position.x = score * 0.09f;
+            position.y = score * 0.46f;
 
             // Clamps keep the planet within 0 to 1190 on x and 0 to 4985 on y, however high the
             // score.
-            temp.x = Mathf.Clamp(temp.x, 0f, 1190f);
-            temp.y = Mathf.Clamp(temp.y, 0f, 4985f);
+            position.x = Mathf.Clamp(position.x, 0f, 1190f);
+            position.y = Mathf.Clamp(position.y, 0f, 4985f);
 
-            transform.position = temp;
+            transform.position = position;
         }
     }
 
@@ -121,9 +121,9 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet> {
         Vector3 bottomLeft = new Vector3(m_peopleArea.bounds.min.x, m_peopleArea.bounds.min.y, m_peopleArea.bounds.min.z);
         Vector3 topRight = new Vector3(m_peopleArea.bounds.max.x, m_peopleArea.bounds.max.y, m_peopleArea.bounds.max.z);
 
-        Vector3 random = new Vector3(Random.Range(bottomLeft.x, topRight.x), Random.Range(bottomLeft.y, topRight.y), Random.Range(bottomLeft.z, topRight.z));
+        Vector3 spawnPos = new Vector3(Random.Range(bottomLeft.x, topRight.x), Random.Range(bottomLeft.y, topRight.y), Random.Range(bottomLeft.z, topRight.z));
 
-        GameObject go = Instantiate(m_personPrefab, random, Quaternion.identity);
+        GameObject go = Instantiate(m_personPrefab, spawnPos, Quaternion.identity);
         go.transform.parent = transform;
         PeopleOnPlanet p = go.GetComponent<PeopleOnPlanet>();
         p.SetOnSurface(false);

@@ -72,11 +72,11 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
     void AnimateWelcomeToPlanet()
     {
         // Uses accessibility, not the current planet; the label text comes from CurrentPlanet.
-        bool atMars = GameManager.IsPlanetAccessible(Planet.Type.Mars);
+        bool marsAccessible = GameManager.IsPlanetAccessible(Planet.Type.Mars);
 
-        m_planetWelcome.SetActive(atMars);
+        m_planetWelcome.SetActive(marsAccessible);
 
-        if (!atMars)
+        if (!marsAccessible)
         {
             return;
         }

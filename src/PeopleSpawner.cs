@@ -14,14 +14,14 @@ public class PeopleSpawner : MonoBehaviour {
 	
 	private System.Collections.IEnumerator SpawnRoutine(int peopleCount) {
 		while (peopleCount > 0) {
-			SpawnPeople();
+			SpawnPerson();
 			peopleCount--;
 			// One colonist every 0.25 s, so 50 take about 12.5 s.
 			yield return new WaitForSeconds(0.25f);
 		}
 	}
 	
-	private void SpawnPeople() {
+	private void SpawnPerson() {
 		AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.peopleAppearOnMars, 0.2f, 1f);
 
 		GameObject go = Instantiate(IngamePlanet.Instance.m_personPrefab, transform.position, Quaternion.identity);

@@ -11,11 +11,11 @@ public class PlatformDependentIcon : MonoBehaviour
 
     private void Start()
     {
-        RuntimePlatform m_platform = Application.platform;
+        RuntimePlatform platform = Application.platform;
         m_contentAndroid.SetActive(false);
         m_contentIOS.SetActive(false);
 
-        if (m_platform == RuntimePlatform.Android)
+        if (platform == RuntimePlatform.Android)
             m_contentAndroid.SetActive(true);
         else
             m_contentIOS.SetActive(true);

@@ -16,14 +16,14 @@ public class RankUpPage : UIPage
     {
         Open();
         // Set values
-        Rank m_currentRank = Ranks.GetCurrentRank();
-        m_rankName.text = m_currentRank.Title;
+        Rank currentRank = Ranks.GetCurrentRank();
+        m_rankName.text = currentRank.Title;
         // Index is 0-based, so the displayed rank is Index + 1.
-        m_rankText.text = (m_currentRank.Index + 1).ToString();
+        m_rankText.text = (currentRank.Index + 1).ToString();
         // Coins per hour: 0.5 per second × 3600 = 1800, floored to a whole number.
-        m_coinsText.text = Mathf.FloorToInt(m_currentRank.CoinsPerSecond * 60f * 60f).ToString();
-        Planet m_nextPlanet = Planets.GetNextPlanet(GameManager.CurrentPlanet.Origin);
-        m_description.text = "那些人在 " + m_nextPlanet.Origin + " 现在制造";
+        m_coinsText.text = Mathf.FloorToInt(currentRank.CoinsPerSecond * 60f * 60f).ToString();
+        Planet nextPlanet = Planets.GetNextPlanet(GameManager.CurrentPlanet.Origin);
+        m_description.text = "那些人在 " + nextPlanet.Origin + " 现在制造";
 
         // Play audio
         SingletonBehaviour<AudioManager>.Instance.PlaySFX(m_rankUpAudio);

@@ -244,16 +244,16 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
     // Returns the reward value modifyed from the engine count, on a certain planet.
     public static int GetAdRewardCoinAmount()
     {
-        var engine = SaveData.GetEngineCount();
+        var engineCount = SaveData.GetEngineCount();
 
 
         switch (GameManager.CurrentPlanet.Origin)
         {
             case (Planet.Type.Earth):
-                return AdRewardsEarth[engine];
+                return AdRewardsEarth[engineCount];
 
             case (Planet.Type.Mars):
-                return AdRewardsMars[engine];
+                return AdRewardsMars[engineCount];
         }
 
         Debug.Log("Wrong ad reward!");
@@ -267,15 +267,15 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
         // engines: 10 + 2000 = 2010.
         int earthCount = SaveData.GetEngineCountOnPlanet(Planet.Type.Earth);
 
-        int planetsCount = 0;
+        int marsReward = 0;
 
         if (GameManager.IsPlanetAccessible(Planet.Type.Mars))
         {
             int marsCount = SaveData.GetEngineCountOnPlanet(Planet.Type.Mars);
-            planetsCount += AdRewardsMars[marsCount];
+            marsReward += AdRewardsMars[marsCount];
         }
 
-        return AdRewardsEarth[earthCount] + planetsCount;
+        return AdRewardsEarth[earthCount] + marsReward;
     }
 
     public static int GetOfflineCoins()

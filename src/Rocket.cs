@@ -48,7 +48,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 
 	private bool m_ejectAudioPlayed = false;
 
-	private int m_previousScore;
+	private int m_peakHeight;
 
 	#endregion
 
@@ -351,11 +351,11 @@ public class Rocket : SingletonBehaviour<Rocket>
 
 	void FixedUpdate()
 	{
-		// m_previousScore holds the peak whole-unit height reached. goingDown is true once the
+		// m_peakHeight holds the peak whole-unit height reached. goingDown is true once the
 		// rocket is below that peak.
-		m_previousScore = Mathf.Max(m_previousScore, (int)transform.position.y);
+		m_peakHeight = Mathf.Max(m_peakHeight, (int)transform.position.y);
 
-		bool goingDown = m_previousScore > transform.position.y;
+		bool goingDown = m_peakHeight > transform.position.y;
 
 		// Above a score of 13000, drag grows by 0.03 per second, capped at 1.
 		if (SingletonBehaviour<GameManager>.Instance.Score > 13000)

@@ -38,8 +38,8 @@ public static class SaveData
     // Count how many times the play has launched.
     public static void AddLaunchTimes(Planet.Type planet)
     {
-        int num = GetLaunchTimes(planet);
-        PlayerPrefs.SetInt("LaunchCount" + planet, num + 1);
+        int launchCount = GetLaunchTimes(planet);
+        PlayerPrefs.SetInt("LaunchCount" + planet, launchCount + 1);
     }
 
     // Return how many times the play has launched.

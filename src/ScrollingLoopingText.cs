@@ -26,19 +26,19 @@ public class ScrollingLoopingText : MonoBehaviour
             Destroy(m_clone.gameObject);
 
         // Pick a random text
-        int m_randomChild = Random.Range(0, transform.childCount);
-        m_childText = transform.GetChild(m_randomChild).GetComponent<Text>();
+        int randomChild = Random.Range(0, transform.childCount);
+        m_childText = transform.GetChild(randomChild).GetComponent<Text>();
         m_childText.gameObject.SetActive(true);
         m_text = m_childText.GetComponent<RectTransform>();
 
         m_clone = Instantiate(m_text.gameObject);
-        RectTransform m_cloneRect = m_clone.GetComponent<RectTransform>();
+        RectTransform cloneRect = m_clone.GetComponent<RectTransform>();
         // The clone is a child of the text, so it moves along with it one text height lower.
-        m_cloneRect.SetParent(m_text);
-        m_cloneRect.position = m_text.position;
-        m_cloneRect.anchoredPosition = new Vector2(0, -m_text.rect.height);
-        m_cloneRect.anchorMin = new Vector2(0.5f, 0.5f);
-        m_cloneRect.localScale = Vector3.one;
+        cloneRect.SetParent(m_text);
+        cloneRect.position = m_text.position;
+        cloneRect.anchoredPosition = new Vector2(0, -m_text.rect.height);
+        cloneRect.anchorMin = new Vector2(0.5f, 0.5f);
+        cloneRect.localScale = Vector3.one;
 
 
         if (m_scrollRoutine != null)
@@ -55,20 +55,20 @@ public class ScrollingLoopingText : MonoBehaviour
 
     private IEnumerator Scroll()
     {
-        float m_height = m_text.rect.height;
-        Vector3 m_startPos = m_text.anchoredPosition;
+        float height = m_text.rect.height;
+        Vector3 startPos = m_text.anchoredPosition;
 
-        float m_scrollPos = 0;
+        float scrollPos = 0;
         while (true)
         {
             // Set position
-            m_text.anchoredPosition = new Vector3(m_startPos.x, -m_scrollPos % m_height, 0);
+            m_text.anchoredPosition = new Vector3(startPos.x, -scrollPos % height, 0);
 
             // Scroll
             if (m_holding)
-                m_scrollPos += m_scrollSpeed * Time.deltaTime * 5;
+                scrollPos += m_scrollSpeed * Time.deltaTime * 5;
             else
-                m_scrollPos += m_scrollSpeed * Time.deltaTime;
+                scrollPos += m_scrollSpeed * Time.deltaTime;
 
             yield return null;
         }

@@ -121,30 +121,30 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
     {
         // The text depends on how the game ended; a landing from an origin other than Earth or
         // Mars leaves it empty before the hashtag.
-        string m_shareText = string.Empty;
+        string shareText = string.Empty;
 
         if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.NoRecord)
-            m_shareText = RandomNoRecordText();
+            shareText = RandomNoRecordText();
         else if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.NewRecord)
-            m_shareText = RandomNewRecordText();
+            shareText = RandomNewRecordText();
         else if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
         {
             if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
-                m_shareText = RandomMarsText();
+                shareText = RandomMarsText();
             else if (GameManager.CurrentPlanet.Origin == Planet.Type.Mars)
-                m_shareText = RandomEuropaText();
+                shareText = RandomEuropaText();
         }
         else
-            m_shareText = RandomExplosionText();
+            shareText = RandomExplosionText();
 
-        m_shareText += " #SpaceFrontier";
+        shareText += " #SpaceFrontier";
 
-        ShareToPlatform(m_shareText);
+        ShareToPlatform(shareText);
     }
 
     public string RandomNewRecordText()
     {
-        string[] m_texts = {
+        string[] texts = {
         "Altitude gained, it seems like a new record! Look! Awesome!",
         "Flight altitude record achieved! Astronaut or Taikonaut? We share the news.",
         "Jean-François Pilâtre de Rozier salute a hero! It's easier with rockets.",
@@ -155,13 +155,13 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         };
 
         // Random.Range with ints excludes the upper bound, so every entry can be picked.
-        int m_randomText = Random.Range(0, m_texts.Length);
-        return m_texts[m_randomText];
+        int index = Random.Range(0, texts.Length);
+        return texts[index];
     }
 
     public string RandomNoRecordText()
     {
-        string[] m_texts = {
+        string[] texts = {
         "Malfunction from my retina to hand. Too slow. Let's play again!",
         "This was rocket with too much nitrogen. But it was this hero's fault.",
         "Separate fuel and oxidiser components were calculated wrong.",
@@ -171,13 +171,13 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         "Next time we use Bolls-Boyce/Secma Race 593 turbojet with reheat."
         };
 
-        int m_randomText = Random.Range(0, m_texts.Length);
-        return m_texts[m_randomText];
+        int index = Random.Range(0, texts.Length);
+        return texts[index];
     }
 
     public string RandomExplosionText()
     {
-        string[] m_texts = {
+        string[] texts = {
         "Survived, but we need records, not results!",
         "Rocket looks good. Look how cool it is. It's... hmm.. what?",
         "Congress is advocating for the initiation of next launch.Tomorrow.",
@@ -193,13 +193,13 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         "Place of a body moving in a given elliptic trajectory at anytime.Newton?"
         };
 
-        int m_randomText = Random.Range(0, m_texts.Length);
-        return m_texts[m_randomText];
+        int index = Random.Range(0, texts.Length);
+        return texts[index];
     }
 
     public string RandomMarsText()
     {
-        string[] m_texts = {
+        string[] texts = {
         "We reached Mars! Buzz look! #BuzzAldrin",
         "Landed on Mars, a one-way trip. Look #ElonMusk",
         "Is it possible for life to become multi-planetarian? #ElonMusk we did it.",
@@ -212,13 +212,13 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         "GTO(27°) 6, 400 kg LEO(28, 5°) Data sended."
         };
 
-        int m_randomText = Random.Range(0, m_texts.Length);
-        return m_texts[m_randomText];
+        int index = Random.Range(0, texts.Length);
+        return texts[index];
     }
 
     public string RandomEuropaText()
     {
-        string[] m_texts = {
+        string[] texts = {
         "Artemis project sending data! We are in EUROPA!",
         "Third Odyssey may start just like 2010 predicted.",
         "Surface temp 103 K. Making hole in ice.",
@@ -231,7 +231,7 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         "ELM Team Members we salute you here! #NASA"
         };
 
-        int m_randomText = Random.Range(0, m_texts.Length);
-        return m_texts[m_randomText];
+        int index = Random.Range(0, texts.Length);
+        return texts[index];
     }
 }

@@ -108,10 +108,10 @@ public class Spinner : MonoBehaviour
             new Prize((int)(adSum * 0.1f) * coinFactor)
         };
 
-        AbbreviateAndRoundUpPrizes(m_prizes);
+        RoundDownPrizes(m_prizes);
     }
 
-    void AbbreviateAndRoundUpPrizes(Prize[] prizes)
+    void RoundDownPrizes(Prize[] prizes)
     {
         for(int i = 0; i < prizes.Length; i++)
         {

@@ -29,14 +29,14 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
     public void ShowCorrectIndicator(float scale)
     {
         HideAll();
-        float m_consoleMultiplier = 1;
-        int m_engines = SingletonBehaviour<Rocket>.Instance.Engines.Count;
+        float thresholdMultiplier = 1;
+        int engineCount = SingletonBehaviour<Rocket>.Instance.Engines.Count;
         // With 10 or more engines every perfect threshold doubles, e.g. 0.1 becomes 0.2. The 0.3
         // bound for "good" does not change.
-        if (m_engines >= 10)
-            m_consoleMultiplier = 2f;
+        if (engineCount >= 10)
+            thresholdMultiplier = 2f;
 
-        if (scale < Constants.PerfectScale1 * m_consoleMultiplier)
+        if (scale < Constants.PerfectScale1 * thresholdMultiplier)
         {
             // Pitch
             if (m_perfectsInRow >= 1)
@@ -48,14 +48,14 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
             m_perfectsInRow++;
 
 
-            if (scale < Constants.PerfectScale3 * m_consoleMultiplier)
+            if (scale < Constants.PerfectScale3 * thresholdMultiplier)
             {
                 // Highest accuracy
                 m_textPerfect3.SetActive(true);
                 SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.perfect03, 0.75f, 1f);
                 SingletonBehaviour<CameraFollow>.Instance.Shake(0.5f, 0.95f, 2);
             }
-            else if (scale < Constants.PerfectScale2 * m_consoleMultiplier)
+            else if (scale < Constants.PerfectScale2 * thresholdMultiplier)
             {
                 // Medium accuracy
                 m_textPerfect2.SetActive(true);

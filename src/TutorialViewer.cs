@@ -106,14 +106,14 @@ public class TutorialViewer : UIPage
 
         m_tutorialHowToPlay.SetActive(enabled);
 
-        bool m_marsEnabled = GameManager.IsPlanetEnabled(Planet.Type.Mars);
-        m_tutorialMarsColonization.SetActive(enabled && m_marsEnabled);
-        if (m_marsEnabled)
+        bool marsEnabled = GameManager.IsPlanetEnabled(Planet.Type.Mars);
+        m_tutorialMarsColonization.SetActive(enabled && marsEnabled);
+        if (marsEnabled)
             m_tutorialCount++;
 
-        bool m_europaEnabled = GameManager.IsPlanetEnabled(Planet.Type.Europa);
-        m_tutorialEuropaColonization.SetActive(enabled && m_europaEnabled);
-        if (m_europaEnabled)
+        bool europaEnabled = GameManager.IsPlanetEnabled(Planet.Type.Europa);
+        m_tutorialEuropaColonization.SetActive(enabled && europaEnabled);
+        if (europaEnabled)
             m_tutorialCount++;
 
         m_tutorialAccessMars.SetActive(individuals);
