@@ -115,7 +115,7 @@ public class ButtonAddPeople : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             }
             CheckFinance();
 
-            SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.spawnPeople, 0.5f);
+            AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.spawnPeople, 0.5f);
             m_tutorial.SetActive(false);
         }
     }

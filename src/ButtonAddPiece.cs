@@ -17,7 +17,7 @@ public class ButtonAddPiece : MonoBehaviour
     {
         int engineCount = SaveData.GetEngineCount();
         // The button hides itself once every engine slot in the rocket setup is filled.
-        if (engineCount >= SingletonBehaviour<Rocket>.Instance.EngineSetup.Length)
+        if (engineCount >= Rocket.Instance.EngineSetup.Length)
         {
             gameObject.SetActive(false);
             return;
@@ -68,18 +68,18 @@ public class ButtonAddPiece : MonoBehaviour
             int currentPiece = SaveData.GetEngineCount();
             SaveData.SaveEngineCount(currentPiece + 1);
 
-            SingletonBehaviour<ExplosionFlash>.Instance.Flash();
-            SingletonBehaviour<Rocket>.Instance.InitializeEngines(SaveData.GetLastUsedCustomizationItem());
-            SingletonBehaviour<RocketTower>.Instance.SetScale();
-            SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.rocketConstruct);
-            SingletonBehaviour<RocketEffects>.Instance.PlayConstructParticle();
+            ExplosionFlash.Instance.Flash();
+            Rocket.Instance.InitializeEngines(SaveData.GetLastUsedCustomizationItem());
+            RocketTower.Instance.SetScale();
+            AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.rocketConstruct);
+            RocketEffects.Instance.PlayConstructParticle();
 
             // Running Start again refreshes the price and colours, and hides the button when the
             // rocket is full.
             Start();
-            SingletonBehaviour<IngameUIManager>.Instance.MainPage.Start();
-            SingletonBehaviour<IngameUIManager>.Instance.CheckColonization();
-            SingletonBehaviour<IngameUIManager>.Instance.UpdateEnginePieceTexts();
+            IngameUIManager.Instance.MainPage.Start();
+            IngameUIManager.Instance.CheckColonization();
+            IngameUIManager.Instance.UpdateEnginePieceTexts();
             if (m_tutorial != null)
             {
                 m_tutorial.SetActive(false);

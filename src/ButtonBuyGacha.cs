@@ -99,7 +99,7 @@ public class ButtonBuyGacha : MonoBehaviour, IPointerDownHandler, IPointerUpHand
             return;
         }
 
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.buttonGachaActivate);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.buttonGachaActivate);
 
         m_upContent.SetActive(false);
         m_downContent.SetActive(true);

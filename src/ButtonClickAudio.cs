@@ -12,6 +12,6 @@ public class ButtonClickAudio : MonoBehaviour
 
     private void PlayClickAudio()
     {
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.buttonClick);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.buttonClick);
     }
 }

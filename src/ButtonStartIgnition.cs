@@ -14,8 +14,8 @@ public class ButtonStartIgnition : MonoBehaviour
 
     private void Launch()
     {
-        SingletonBehaviour<Rocket>.Instance.StartCountdown();
-        SingletonBehaviour<Countdown>.Instance.StartCountdown();
+        Rocket.Instance.StartCountdown();
+        Countdown.Instance.StartCountdown();
         Destroy(gameObject);
     }
 }

@@ -28,15 +28,15 @@ public class Countdown : SingletonBehaviour<Countdown>
         m_countDownContainer.SetActive(true);
 
         float delay = 0.75f;
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.countDown03);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.countDown03);
         m_countdownText.text = "3";
         yield return new WaitForSeconds(delay);
 
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.countDown02);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.countDown02);
         m_countdownText.text = "2";
         yield return new WaitForSeconds(delay);
 
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.countDown01);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.countDown01);
         m_countdownText.text = "1";
         yield return new WaitForSeconds(delay);
 

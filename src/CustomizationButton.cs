@@ -62,7 +62,7 @@ public class CustomizationButton : MonoBehaviour
         }
 
         m_selectedHighlighter.SetActive(true);
-        SingletonBehaviour<RocketCustomization>.Instance.AssignItem(Item);
+        RocketCustomization.Instance.AssignItem(Item);
         // The page refresh is expected to clear the highlighters on the other buttons.
         m_customizationPage.UpdateButtonStates();
     }

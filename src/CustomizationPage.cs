@@ -23,7 +23,7 @@ public class CustomizationPage : UIPage
         m_customizationButtons = new List<CustomizationButton>();
         // One button per entry in Items, in the same order; an empty Items array leaves the page
         // with no buttons.
-        for (int i = 0; i < SingletonBehaviour<RocketCustomization>.Instance.Items.Length; i++)
+        for (int i = 0; i < RocketCustomization.Instance.Items.Length; i++)
         {
             GameObject spawn = Instantiate(m_buttonPrefab, Vector3.zero, Quaternion.identity);
             spawn.transform.SetParent(m_buttonParent);
@@ -32,7 +32,7 @@ public class CustomizationPage : UIPage
             spawn.transform.localScale = Vector3.one;
             spawn.transform.localPosition = Vector3.zero;
             CustomizationButton b = spawn.GetComponent<CustomizationButton>();
-            b.Initialize(SingletonBehaviour<RocketCustomization>.Instance.Items[i]);
+            b.Initialize(RocketCustomization.Instance.Items[i]);
             m_customizationButtons.Add(b);
         }
     }
@@ -58,7 +58,7 @@ public class CustomizationPage : UIPage
         }
 
         // While this page is open, the back key closes it instead of opening the quit dialog.
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = SingletonBehaviour<IngameUIManager>.Instance.CloseCustomizationPage;
+        IngameUIManager.Instance.BackButtonAction = IngameUIManager.Instance.CloseCustomizationPage;
     }
 
     public override void Close ()

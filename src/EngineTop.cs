@@ -61,11 +61,11 @@ public class EngineTop : MonoBehaviour {
         m_blownOutTrail.SetActive(true);
 
         StartCoroutine(ExplodeSequence());
-        SingletonBehaviour<RocketEffects>.Instance.GenerateEngineExplosion(transform.position);
+        RocketEffects.Instance.GenerateEngineExplosion(transform.position);
 
         // Orients along the rocket's forward axis at the moment of the blast, before
         // ExplodeSequence applies its first frame.
-        transform.rotation = Quaternion.LookRotation(SingletonBehaviour<Rocket>.Instance.transform.forward, Vector3.up);
+        transform.rotation = Quaternion.LookRotation(Rocket.Instance.transform.forward, Vector3.up);
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class EngineTop : MonoBehaviour {
         while (true) {
 
             if (transform.position.y < -0.1f) {
-                SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
+                RocketEffects.Instance.GenerateGenericExplosion(transform.position);
                 m_blownOutTrail.transform.parent = null;
 
                 // Destroy takes effect at frame end, so the rotation lines below still run once

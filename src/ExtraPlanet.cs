@@ -15,7 +15,7 @@ public class ExtraPlanet : MonoBehaviour {
     /// </summary>
     public void Place() {
         Vector3 temp = transform.position;
-        temp.y = SingletonBehaviour<GameManager>.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier * m_heightMultiplier;
+        temp.y = GameManager.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier * m_heightMultiplier;
         temp.y = Mathf.Clamp(temp.y, m_startHeight, Mathf.Infinity);
         transform.position = temp;
     }

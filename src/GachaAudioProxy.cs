@@ -8,16 +8,16 @@ public class GachaAudioProxy : MonoBehaviour
 {
     public void PlayAudio()
     {
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.gachaScrollTick, 0.6f);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.gachaScrollTick, 0.6f);
     }
 
     public void PlayEnd()
     {
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.stopGacha, 0.6f);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.stopGacha, 0.6f);
     }
 
     public void PlayReward()
     {
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.gachaWin, 0.65f);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.gachaWin, 0.65f);
     }
 }

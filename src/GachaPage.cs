@@ -43,7 +43,7 @@ public class GachaPage : MonoBehaviour
         }
         m_sequence = StartCoroutine(OpenSequence());
         m_closeButton.SetActive(true);
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Close;
+        IngameUIManager.Instance.BackButtonAction = Close;
     }
 
     IEnumerator OpenSequence()
@@ -64,7 +64,7 @@ public class GachaPage : MonoBehaviour
         m_camera.SetActive(true);
         m_animator.Play(m_animClipDisappear.name);
         // Back now returns to closing the customization page, which sits beneath this overlay.
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = SingletonBehaviour<IngameUIManager>.Instance.CloseCustomizationPage;
+        IngameUIManager.Instance.BackButtonAction = IngameUIManager.Instance.CloseCustomizationPage;
         if (m_sequence != null)
         {
             StopCoroutine(m_sequence);
@@ -85,12 +85,12 @@ public class GachaPage : MonoBehaviour
     {
         // Reel items are drawn from a freshly rebuilt list; they are decoration only and are
         // unrelated to the prize.
-        SingletonBehaviour<RocketCustomization>.Instance.ReInitializeGachaList();
+        RocketCustomization.Instance.ReInitializeGachaList();
         for (int i = 0; i < m_gachaItems.Length; i++)
         {
-            m_gachaItems[i].Initialize(SingletonBehaviour<RocketCustomization>.Instance.GetItemForGacha());
+            m_gachaItems[i].Initialize(RocketCustomization.Instance.GetItemForGacha());
         }
-        CustomizationItem prize = SingletonBehaviour<RocketCustomization>.Instance.GetRandomLockedItem();
+        CustomizationItem prize = RocketCustomization.Instance.GetRandomLockedItem();
         m_actualGachaItem.Initialize(prize);
         // The prize is saved before any animation, so it is kept even if the sequence is
         // interrupted.
@@ -103,7 +103,7 @@ public class GachaPage : MonoBehaviour
         m_closeButton.SetActive(false);
         StartCoroutine(RandomizeSequence(prize));
 
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = null;
+        IngameUIManager.Instance.BackButtonAction = null;
     }
 
     IEnumerator RandomizeSequence(CustomizationItem prizeItem)
@@ -113,22 +113,22 @@ public class GachaPage : MonoBehaviour
         yield return new WaitForSeconds(3.5f);
         m_rewardParticle.Play();
 
-        SingletonBehaviour<AchievementManager>.Instance.OnCustomizationItemReceived(prizeItem);
+        AchievementManager.Instance.OnCustomizationItemReceived(prizeItem);
 
-        SingletonBehaviour<ExplosionFlash>.Instance.Flash();
+        ExplosionFlash.Instance.Flash();
         yield return new WaitForSeconds(2.5f);
         Close();
-        SingletonBehaviour<IngameUIManager>.Instance.CloseCustomizationPage();
+        IngameUIManager.Instance.CloseCustomizationPage();
         yield return new WaitForSeconds(0.5f);
         // Equipping happens only after both pages have closed, so the construct effect plays on
         // the visible rocket.
-        SingletonBehaviour<RocketCustomization>.Instance.AssignItem(prizeItem);
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.rocketConstruct);
-        SingletonBehaviour<RocketEffects>.Instance.PlayConstructParticle();
-        SingletonBehaviour<IngameUIManager>.Instance.CustomizationPage.UpdateButtonStates();
-        SingletonBehaviour<IngameUIManager>.Instance.MainPage.UpdateCustomizationIcon();
+        RocketCustomization.Instance.AssignItem(prizeItem);
+        AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.rocketConstruct);
+        RocketEffects.Instance.PlayConstructParticle();
+        IngameUIManager.Instance.CustomizationPage.UpdateButtonStates();
+        IngameUIManager.Instance.MainPage.UpdateCustomizationIcon();
 
         // Restores the back key, which was cleared in StartGacha.
-        SingletonBehaviour<IngameUIManager>.Instance.SetDefaultBackButtonAction();
+        IngameUIManager.Instance.SetDefaultBackButtonAction();
     }
 }

@@ -15,7 +15,7 @@ public class GachaScrollItem : MonoBehaviour
 
     public void Randomize()
     {
-        CustomizationItem item = SingletonBehaviour<RocketCustomization>.Instance.GetRandomItem();
+        CustomizationItem item = RocketCustomization.Instance.GetRandomItem();
         Initialize(item);
     }
 }

@@ -33,7 +33,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
     }
 
     private void Start() {
-        SingletonBehaviour<IngameUIManager>.Instance.ButtonPlanets.SetPlanet(CurrentPlanet.Origin, ButtonPlanets.Type.ChangePlanetButton);
+        IngameUIManager.Instance.ButtonPlanets.SetPlanet(CurrentPlanet.Origin, ButtonPlanets.Type.ChangePlanetButton);
 
         // The flag is static so it survives the scene load started by LoadPlanet and is consumed
         // once here.
@@ -64,39 +64,39 @@ public class GameManager : SingletonBehaviour<GameManager> {
     void Update() {
         // Height times 3 truncated to int; a rocket at y = 10.5 gives 31. The running maximum
         // keeps the highest value reached.
-        m_peakScore = Mathf.Max(m_peakScore, (int)(SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier));
+        m_peakScore = Mathf.Max(m_peakScore, (int)(Rocket.Instance.transform.position.y * Constants.ScoreModifier));
 
         if (!m_peakAchieved) {
             // Once current height falls below the stored peak the run is over; this block runs
             // only once per scene because m_peakAchieved stays true.
-            if (m_peakScore > SingletonBehaviour<Rocket>.Instance.transform.position.y * Constants.ScoreModifier) {
+            if (m_peakScore > Rocket.Instance.transform.position.y * Constants.ScoreModifier) {
                 m_peakAchieved = true;
                 SaveData.SaveBestScore(Score);
-                SingletonBehaviour<IngameUIManager>.Instance.OnPeakAchieved();
-                SingletonBehaviour<AchievementManager>.Instance.OnPeakAchieved();
+                IngameUIManager.Instance.OnPeakAchieved();
+                AchievementManager.Instance.OnPeakAchieved();
 
                 if (IsPlanetReached()) {
                     // Planet checks use Score, which still holds the peak since it is updated only
                     // while the peak is not yet achieved.
-                    SingletonBehaviour<Rocket>.Instance.MoveToMars();
-                    SingletonBehaviour<AudioManager>.Instance.PlayMarsMusic();
+                    Rocket.Instance.MoveToMars();
+                    AudioManager.Instance.PlayMarsMusic();
                 }
 
-                SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(Constants.GetSuccessText());
+                IngameUIManager.Instance.GameOverPage.SetTopic(Constants.GetSuccessText());
 
                 // The best was saved above, so a weighted score that reached it is a new record.
                 bool recordBeaten = SaveData.GetBestScore() <= Score * CurrentPlanet.ScoreMultiplier;
                 if (!recordBeaten) {
-                    SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.normalScore);
+                    AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.normalScore);
                 }
                 else {
                     EndReason = GameManager.EndSituation.NewRecord;
-                    string newRecordWord = SingletonBehaviour<Rocket>.Instance.CurrentItem.NewHighscoreText;
-                    SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(newRecordWord);
-                    SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.newHighscore);
+                    string newRecordWord = Rocket.Instance.CurrentItem.NewHighscoreText;
+                    IngameUIManager.Instance.GameOverPage.SetTopic(newRecordWord);
+                    AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.newHighscore);
                 }
 
-                SingletonBehaviour<AudioManager>.Instance.StopBeepLoop();
+                AudioManager.Instance.StopBeepLoop();
 
                 // The success flag stops GameOver from overwriting EndReason with Explosion.
                 GameOver(true);
@@ -118,13 +118,13 @@ public class GameManager : SingletonBehaviour<GameManager> {
 
         UserInput.SetInput(false);
 
-        SingletonBehaviour<SharePlatform>.Instance.TakeScreenshot(0.5f);
+        SharePlatform.Instance.TakeScreenshot(0.5f);
 
         if (!success) {
             EndReason = EndSituation.Explosion;
             SaveData.SaveBestScore(Score);
-            string explodeWord = SingletonBehaviour<Rocket>.Instance.CurrentItem.ExplodeText;
-            SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(explodeWord);
+            string explodeWord = Rocket.Instance.CurrentItem.ExplodeText;
+            IngameUIManager.Instance.GameOverPage.SetTopic(explodeWord);
         }
 
         if (OnGameOver != null) {

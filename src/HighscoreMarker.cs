@@ -24,8 +24,8 @@ public class HighscoreMarker : SingletonBehaviour<HighscoreMarker> {
         StartCoroutine(Move());
 
         // Trail width is 1.5% of the current score with a minimum of 5; a score of 1000 gives 15.
-        m_trail.startWidth = Mathf.Clamp(SingletonBehaviour<GameManager>.Instance.Score * 0.015f, 5f, Mathf.Infinity);
-        m_trail.endWidth = Mathf.Clamp(SingletonBehaviour<GameManager>.Instance.Score * 0.015f, 5f, Mathf.Infinity);
+        m_trail.startWidth = Mathf.Clamp(GameManager.Instance.Score * 0.015f, 5f, Mathf.Infinity);
+        m_trail.endWidth = Mathf.Clamp(GameManager.Instance.Score * 0.015f, 5f, Mathf.Infinity);
     }
 
     IEnumerator Move() {

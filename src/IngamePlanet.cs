@@ -62,7 +62,7 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet> {
         while (true) {
 
             // Polls every 0.1 s until there are speakers and the run ended by landing on a planet.
-            if(PeopleOnPlanet.Count <= 0 || SingletonBehaviour<GameManager>.Instance.EndReason != GameManager.EndSituation.LandedOnPlanet) {
+            if(PeopleOnPlanet.Count <= 0 || GameManager.Instance.EndReason != GameManager.EndSituation.LandedOnPlanet) {
                 yield return new WaitForSeconds(0.1f);
                 continue;
             }
@@ -86,13 +86,13 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet> {
     }
 
     public void Place() {
-        int score = SingletonBehaviour<GameManager>.Instance.Score;
+        int score = GameManager.Instance.Score;
         bool marsUnlock = GameManager.IsPlanetEnabled(Planet.Type.Mars);
 
         Vector3 position = Vector3.zero;
         // Moves only when the rocket is within 500 points of the next planet and Mars is enabled;
         // otherwise the position is left as is.
-        if (SingletonBehaviour<GameManager>.Instance.IsPlanetReachedMinus() && marsUnlock) {
+        if (GameManager.Instance.IsPlanetReachedMinus() && marsUnlock) {
             position.x = score * 0.09f;
             position.y = score * 0.46f;
 

@@ -89,9 +89,9 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
     public void ShowWelcomePage()
     {
         // PopupManager may not exist in this scene, hence the null check.
-        if (SingletonBehaviour<PopupManager>.Instance != null)
+        if (PopupManager.Instance != null)
         {
-            SingletonBehaviour<PopupManager>.Instance.ClearPopupStack();
+            PopupManager.Instance.ClearPopupStack();
         }
 
         int coins = ResourceManager.GetOfflineCoins();
@@ -233,7 +233,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
     private Coroutine m_marsScreenshotRoutine = null;
     public void ShareScreenshot()
     {
-        if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
+        if (GameManager.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
         {
             // Ignores repeated taps while a screenshot share is already running.
             if (m_marsScreenshotRoutine != null)
@@ -245,16 +245,16 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
         }
         else
         {            
-            SingletonBehaviour<SharePlatform>.Instance.Share();
+            SharePlatform.Instance.Share();
         }
     }
 
     IEnumerator MarsScreenshotSequence()
     {
-        SingletonBehaviour<SharePlatform>.Instance.TakeScreenshot(0.1f);
+        SharePlatform.Instance.TakeScreenshot(0.1f);
         // Waits longer than the 0.1 s capture delay so the screenshot exists before Share runs.
         yield return new WaitForSeconds(0.2f);
-        SingletonBehaviour<SharePlatform>.Instance.Share();
+        SharePlatform.Instance.Share();
 
         m_marsScreenshotRoutine = null;
     }
@@ -274,7 +274,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
 
     public void PurchaseNoAds()
     {
-        SingletonBehaviour<IAPManager>.Instance.BuyPremium();
+        IAPManager.Instance.BuyPremium();
     }
 
     void Update()

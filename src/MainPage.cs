@@ -38,7 +38,7 @@ public class MainPage : UIPage
         HideNextPieceContainer();
         // The add-piece button appears only while fewer engines are owned than the rocket's
         // EngineSetup length.
-        if (SaveData.GetEngineCount() < SingletonBehaviour<Rocket>.Instance.EngineSetup.Length)
+        if (SaveData.GetEngineCount() < Rocket.Instance.EngineSetup.Length)
         {
             m_nextPiecePriceText.text = ResourceManager.GetNextPiecePrice().ToString();
             CheckFinances(0);
@@ -97,7 +97,7 @@ public class MainPage : UIPage
 
         // Shows the price when the player cannot afford the next piece; otherwise shows the buy
         // button, even when all pieces are owned.
-        if (!ResourceManager.HasEnoughCoins(ResourceManager.GetNextPiecePrice()) && SaveData.GetEngineCount() < SingletonBehaviour<Rocket>.Instance.EngineSetup.Length)
+        if (!ResourceManager.HasEnoughCoins(ResourceManager.GetNextPiecePrice()) && SaveData.GetEngineCount() < Rocket.Instance.EngineSetup.Length)
         {
             m_nextPiecePriceContainer.SetActive(true);
             m_addPieceButton.SetActive(false);
@@ -183,7 +183,7 @@ public class MainPage : UIPage
 
 		// Passengers are stored without animation here; DoUnload replays the count only as
 		// animation.
-		if (SingletonBehaviour<GameManager>.Instance.IsPlanetReached())
+		if (GameManager.Instance.IsPlanetReached())
         {
             if(GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
             {
@@ -210,7 +210,7 @@ public class MainPage : UIPage
     {
         var oldPeople = ResourceManager.CurrentPeopleInRocket;
 
-        if (success && SingletonBehaviour<GameManager>.Instance.IsPlanetReached())
+        if (success && GameManager.Instance.IsPlanetReached())
         {
             if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
             {                

@@ -47,7 +47,7 @@ public class Parachute : MonoBehaviour {
 
         // Copies the rocket top model so the parachute carries the same capsule the player
         // launched.
-        m_capsule = Instantiate(SingletonBehaviour<Rocket>.Instance.EngineTop.m_topModel.gameObject, Vector3.zero, Quaternion.identity);
+        m_capsule = Instantiate(Rocket.Instance.EngineTop.m_topModel.gameObject, Vector3.zero, Quaternion.identity);
         m_capsule.transform.parent = m_enginePos;
         m_capsule.transform.localEulerAngles = new Vector3(-90, 0, 0);
         m_capsule.transform.localPosition = Vector3.zero;
@@ -80,13 +80,13 @@ public class Parachute : MonoBehaviour {
         // The shadow follows the capsule on the ground at a fixed small height.
         m_shadow.transform.position = new Vector3(transform.position.x, 0.03f, transform.position.z);
 
-        if (SingletonBehaviour<Rocket>.Instance.HasReachedMarsParachutePosition) {
+        if (Rocket.Instance.HasReachedMarsParachutePosition) {
 
-            float distance = (transform.position - SingletonBehaviour<IngamePlanet>.Instance.transform.position).magnitude;
+            float distance = (transform.position - IngamePlanet.Instance.transform.position).magnitude;
             // Landing on a planet sets LandedOnPlanet before Land, because Land reads
             // LandedOnEarth to choose whether to show buttons.
             if (distance < m_distanceToPlanetForLanding) {
-                SingletonBehaviour<GameManager>.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
+                GameManager.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
                 Land();
                 return;
             }
@@ -94,7 +94,7 @@ public class Parachute : MonoBehaviour {
 
         // LandedOnEarth is set before Land, which reads it to choose whether to show buttons.
         if (transform.position.y < 3) {
-            SingletonBehaviour<IngamePlanet>.Instance.LandedOnEarth = true;
+            IngamePlanet.Instance.LandedOnEarth = true;
             Land();
         }
     }
@@ -112,9 +112,9 @@ public class Parachute : MonoBehaviour {
         bc.center = new Vector3(0, 0, 0.29f);
         bc.size = new Vector3(0.6f, 0.6f, 1);
 
-        SingletonBehaviour<AchievementManager>.Instance.OnParachuteLand();
-        if (!SingletonBehaviour<IngamePlanet>.Instance.LandedOnEarth) {
-            SingletonBehaviour<IngameUIManager>.Instance.ShowButtonsOnPlanetAfterLanding();
+        AchievementManager.Instance.OnParachuteLand();
+        if (!IngamePlanet.Instance.LandedOnEarth) {
+            IngameUIManager.Instance.ShowButtonsOnPlanetAfterLanding();
         }
 
         if (m_landParticle != null) {
@@ -130,7 +130,7 @@ public class Parachute : MonoBehaviour {
     IEnumerator Spawn() {
         yield return new WaitForSeconds(2f);
 
-        SingletonBehaviour<IngameUIManager>.Instance.MainPage.DoUnload();
+        IngameUIManager.Instance.MainPage.DoUnload();
 
         yield return new WaitForSeconds(1f);
 

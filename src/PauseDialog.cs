@@ -27,7 +27,7 @@ public class PauseDialog : MonoBehaviour
             m_content.SetActive(true);
             Time.timeScale = 0;
             // Back then toggles: Unpause sets it back to Pause.
-            SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Unpause;
+            IngameUIManager.Instance.BackButtonAction = Unpause;
         }
     }
 
@@ -36,7 +36,7 @@ public class PauseDialog : MonoBehaviour
         UserInput.SetInput(true);
         m_content.SetActive(false);
         Time.timeScale = 1;
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Pause;
+        IngameUIManager.Instance.BackButtonAction = Pause;
     }
 
     void Update()

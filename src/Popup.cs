@@ -28,7 +28,7 @@ public class Popup : MonoBehaviour
         m_content.SetActive(true);
 
         // While this is set, PopupManager drops open and close requests.
-        SingletonBehaviour<PopupManager>.Instance.SetPopupActing(true);
+        PopupManager.Instance.SetPopupActing(true);
 
         if (m_animator)
         {
@@ -63,12 +63,12 @@ public class Popup : MonoBehaviour
             }
         }
 
-        SingletonBehaviour<PopupManager>.Instance.SetPopupActing(false);
+        PopupManager.Instance.SetPopupActing(false);
     }
 
     public virtual void Close()
     {
-        SingletonBehaviour<PopupManager>.Instance.SetPopupActing(true);
+        PopupManager.Instance.SetPopupActing(true);
 
         if (m_animator)
         {
@@ -97,7 +97,7 @@ public class Popup : MonoBehaviour
             }
         }
 
-        SingletonBehaviour<PopupManager>.Instance.SetPopupActing(false);
+        PopupManager.Instance.SetPopupActing(false);
         // Hidden only after the clip ends, so the disappear animation stays visible.
         m_content.SetActive(false);
     }

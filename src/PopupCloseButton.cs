@@ -13,6 +13,6 @@ public class PopupCloseButton : MonoBehaviour
     {
         // Closes whichever popup is on top of the stack, not necessarily the one holding this
         // button.
-        SingletonBehaviour<PopupManager>.Instance.CloseTopPopup();
+        PopupManager.Instance.CloseTopPopup();
     }
 }

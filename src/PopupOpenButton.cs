@@ -15,6 +15,6 @@ public class PopupOpenButton : MonoBehaviour
     private void OpenPopup()
     {
         // Ignored while a popup animates. Otherwise the new popup goes on top of the current one.
-        SingletonBehaviour<PopupManager>.Instance.OpenPopup(m_popup);
+        PopupManager.Instance.OpenPopup(m_popup);
     }
 }

@@ -26,7 +26,7 @@ public class RankUpPage : UIPage
         m_description.text = "那些人在 " + nextPlanet.Origin + " 现在制造";
 
         // Play audio
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(m_rankUpAudio);
+        AudioManager.Instance.PlaySFX(m_rankUpAudio);
     }
 
     public override void Close()

@@ -90,7 +90,7 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
     {
         // Floored before the integer CoinMultiplier is applied. E.g. score 1234, ScoreMultiplier
         // 1, CoinMultiplier 2: 123.4 floors to 123, which pays 246.
-        var baseCoins = Mathf.FloorToInt(SingletonBehaviour<GameManager>.Instance.Score * 0.1f * GameManager.CurrentPlanet.ScoreMultiplier);
+        var baseCoins = Mathf.FloorToInt(GameManager.Instance.Score * 0.1f * GameManager.CurrentPlanet.ScoreMultiplier);
 
         int coinAmount = baseCoins * GameManager.CurrentPlanet.CoinMultiplier;
 
@@ -136,7 +136,7 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
         CurrentPeopleInRocket += amount;
 
         if (!first)
-            SingletonBehaviour<RocketTower>.Instance.SpawnPeople();
+            RocketTower.Instance.SpawnPeople();
 
         if (OnPeopleAmountChangedInRocket != null)
             OnPeopleAmountChangedInRocket();
@@ -281,7 +281,7 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
     public static int GetOfflineCoins()
     {
         // Clamped to 0..172800 seconds (48 hours), so a negative span pays nothing.
-        float secondsSinceClose = SingletonBehaviour<TimeManager>.Instance.SecondsSinceSuspend;
+        float secondsSinceClose = TimeManager.Instance.SecondsSinceSuspend;
 
         // Clamp it to two days.
         secondsSinceClose = Mathf.Clamp(secondsSinceClose, 0, 172800);

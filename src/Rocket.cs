@@ -157,10 +157,10 @@ public class Rocket : SingletonBehaviour<Rocket>
 
 	public void StartCountdown()
 	{
-		SingletonBehaviour<ResourceManager>.Instance.OnCountdown();
+		ResourceManager.Instance.OnCountdown();
 		SaveData.AddLaunchTimes(GameManager.CurrentPlanet.Origin);
-		SingletonBehaviour<IngameUIManager>.Instance.OnStartCountdown();
-		SingletonBehaviour<AchievementManager>.Instance.OnStartCountdown();
+		IngameUIManager.Instance.OnStartCountdown();
+		AchievementManager.Instance.OnStartCountdown();
 		GameManager.SetState(GameState.InCountdown);
 		StartCoroutine(CountdownSequence());
 	}
@@ -169,10 +169,10 @@ public class Rocket : SingletonBehaviour<Rocket>
 	{
 		yield return new WaitForSeconds(1);
 
-		SingletonBehaviour<RocketEffects>.Instance.SetCountdownSmoke(true);
-		SingletonBehaviour<CameraFollow>.Instance.Shake(0.15f, 0.985f, 3);
-		SingletonBehaviour<RocketTower>.Instance.OnIgnition();
-		SingletonBehaviour<AudioManager>.Instance.StartThrust();
+		RocketEffects.Instance.SetCountdownSmoke(true);
+		CameraFollow.Instance.Shake(0.15f, 0.985f, 3);
+		RocketTower.Instance.OnIgnition();
+		AudioManager.Instance.StartThrust();
 
 		yield return new WaitForSeconds(1.25f);
 		Launch();
@@ -188,7 +188,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 	System.Collections.IEnumerator IgnitionSequence()
 	{
 		UserInput.SetInput(false);
-		SingletonBehaviour<RocketEffects>.Instance.SetBasicFlame(true);
+		RocketEffects.Instance.SetBasicFlame(true);
 
 		EngineTop.OnLaunch();
 		for (int i = 0; i < Engines.Count; i++)
@@ -203,7 +203,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 			// The tutorial marker only appears on Earth with fewer than 6 stages.
 			if (Engines.Count < 6 && GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
 			{
-				SingletonBehaviour<RocketEffects>.Instance.InstantiateTutorialObj(Engines[0].GetBoundsTopPosition());
+				RocketEffects.Instance.InstantiateTutorialObj(Engines[0].GetBoundsTopPosition());
 			}
 
 			// timer runs from 0 to 1 over ThrustTime seconds while thrust follows ThrustCurve.
@@ -223,7 +223,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 
 				if (timer >= 0.75f)
 				{
-					SingletonBehaviour<RocketEffects>.Instance.SetCountdownSmoke(false);
+					RocketEffects.Instance.SetCountdownSmoke(false);
 				}
 
 				yield return null;
@@ -233,15 +233,15 @@ public class Rocket : SingletonBehaviour<Rocket>
 
 	public void ThrustBoost()
 	{
-		SingletonBehaviour<RocketEffects>.Instance.DeleteTutorial();
+		RocketEffects.Instance.DeleteTutorial();
 
 		// A tap adds the current engine's BoostAmount on top of the ignition thrust.
 		CurrentThrust += Engine.BoostAmount;
 		Engine.StopScale();
-		SingletonBehaviour<SuccessIndicator>.Instance.ShowCorrectIndicator(Engine.Scale);
-		SingletonBehaviour<AchievementManager>.Instance.OnEngineChanged( Engine.Scale );
+		SuccessIndicator.Instance.ShowCorrectIndicator(Engine.Scale);
+		AchievementManager.Instance.OnEngineChanged( Engine.Scale );
 		StartEngineChange();
-		SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.changeThruster, 0.7f, 1f, false);
+		AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.changeThruster, 0.7f, 1f, false);
 	}
 
 	/// <summary>
@@ -250,7 +250,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 	/// </summary>
 	private void MissedBoost()
 	{
-		SingletonBehaviour<RocketEffects>.Instance.DeleteTutorial();
+		RocketEffects.Instance.DeleteTutorial();
 
 		RB.isKinematic = true;
 
@@ -265,18 +265,18 @@ public class Rocket : SingletonBehaviour<Rocket>
 		}
 		EngineTop.Explode();
 
-		SingletonBehaviour<RocketEffects>.Instance.SetBasicFlame(false);
-		SingletonBehaviour<RocketEffects>.Instance.RocketExplosion(transform.position);
+		RocketEffects.Instance.SetBasicFlame(false);
+		RocketEffects.Instance.RocketExplosion(transform.position);
 
 		UserInput.SetInput(false);
 		GameManager.SetState(GameState.GameOver);
-		SingletonBehaviour<GameManager>.Instance.GameOver(false);
+		GameManager.Instance.GameOver(false);
 
-		SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.rocketExplosionBig, 1f, 1f, false);
-		SingletonBehaviour<AudioManager>.Instance.StopThrust();
+		AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.rocketExplosionBig, 1f, 1f, false);
+		AudioManager.Instance.StopThrust();
 
-		SingletonBehaviour<AchievementManager>.Instance.OnRocketExplosion();
-		SingletonBehaviour<IngameUIManager>.Instance.OnRocketExplosion();
+		AchievementManager.Instance.OnRocketExplosion();
+		IngameUIManager.Instance.OnRocketExplosion();
 	}
 
 	void StartEngineChange()
@@ -300,17 +300,17 @@ public class Rocket : SingletonBehaviour<Rocket>
 			// a 1 s, 0.75 s or 0.5 s pause. From 0.1 up there is no bonus.
 			if (Engine.Scale < Constants.PerfectScale3)
 			{
-				SingletonBehaviour<RocketEffects>.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect3);
+				RocketEffects.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect3);
 				pauseTime = Constants.PerfectPauseTime3;
 			}
 			else if (Engine.Scale < Constants.PerfectScale2)
 			{
-				SingletonBehaviour<RocketEffects>.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect2);
+				RocketEffects.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect2);
 				pauseTime = Constants.PerfectPauseTime2;
 			}
 			else if (Engine.Scale < Constants.PerfectScale1)
 			{
-				SingletonBehaviour<RocketEffects>.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect1);
+				RocketEffects.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect1);
 				pauseTime = Constants.PerfectPauseTime1;
 			}
 
@@ -325,28 +325,28 @@ public class Rocket : SingletonBehaviour<Rocket>
 			yield return null;
 		}
 
-		SingletonBehaviour<RocketEffects>.Instance.SetBasicFlame(true);
+		RocketEffects.Instance.SetBasicFlame(true);
 	}
 
 	void GameOver()
 	{
 		GameManager.SetState(GameState.GameOver);
 		RB.useGravity = true;
-		SingletonBehaviour<RocketEffects>.Instance.StartTrailScale();
-		SingletonBehaviour<RocketEffects>.Instance.HideBasicFlame();
+		RocketEffects.Instance.StartTrailScale();
+		RocketEffects.Instance.HideBasicFlame();
 		EngineTop.Hide();
-		SingletonBehaviour<EnvironmentManager>.Instance.SetMarsLight();
-		SingletonBehaviour<EnvironmentManager>.Instance.SetExtraPlanets();
-		SingletonBehaviour<HighscoreMarker>.Instance.Initialize();
-		SingletonBehaviour<AudioManager>.Instance.StartCapsuleFallLoop();
-		SingletonBehaviour<AudioManager>.Instance.StartBeepLoop();
-		SingletonBehaviour<AudioManager>.Instance.FadeOutThrust();
-		SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.endFlight, 1f, 1f, false);
-		SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.endWaitTime, 1f, 1f, false);
+		EnvironmentManager.Instance.SetMarsLight();
+		EnvironmentManager.Instance.SetExtraPlanets();
+		HighscoreMarker.Instance.Initialize();
+		AudioManager.Instance.StartCapsuleFallLoop();
+		AudioManager.Instance.StartBeepLoop();
+		AudioManager.Instance.FadeOutThrust();
+		AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.endFlight, 1f, 1f, false);
+		AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.endWaitTime, 1f, 1f, false);
 		UserInput.SetInput(false);
 
-		SingletonBehaviour<IngamePlanet>.Instance.Place();
-		SingletonBehaviour<IngamePlanet>.Instance.SetPlanetAssets();
+		IngamePlanet.Instance.Place();
+		IngamePlanet.Instance.SetPlanetAssets();
 	}
 
 	void FixedUpdate()
@@ -358,7 +358,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		bool goingDown = m_peakHeight > transform.position.y;
 
 		// Above a score of 13000, drag grows by 0.03 per second, capped at 1.
-		if (SingletonBehaviour<GameManager>.Instance.Score > 13000)
+		if (GameManager.Instance.Score > 13000)
 		{
 			RB.drag += 0.03f * Time.deltaTime;
 			RB.drag = Mathf.Clamp(RB.drag, 0, 1);
@@ -374,8 +374,8 @@ public class Rocket : SingletonBehaviour<Rocket>
 				{
 					if (transform.position.y <= 0f)
 					{
-						SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
-						SingletonBehaviour<AudioManager>.Instance.StopCapsuleFallLoop();
+						RocketEffects.Instance.GenerateGenericExplosion(transform.position);
+						AudioManager.Instance.StopCapsuleFallLoop();
 						Alive = false;
 					}
 				}
@@ -385,7 +385,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 					if (transform.position.y < 130f && goingDown)
 					{
 						m_ejectAudioPlayed = true;
-						SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.preParachute, 1f, 1f, false);
+						AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.preParachute, 1f, 1f, false);
 					}
 				}
 
@@ -395,11 +395,11 @@ public class Rocket : SingletonBehaviour<Rocket>
 				{
 					if (transform.position.y < 30f && Alive)
 					{
-						SingletonBehaviour<RocketEffects>.Instance.OpenParachute();
+						RocketEffects.Instance.OpenParachute();
 						HasParachuteOpened = true;
 						Alive = false;
-						SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.parachuteOpen, 1f, 1f, false);
-						SingletonBehaviour<RocketEffects>.Instance.StartTrailReverseScale();
+						AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.parachuteOpen, 1f, 1f, false);
+						RocketEffects.Instance.StartTrailReverseScale();
 					}
 				}
 
@@ -416,7 +416,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 					&& !m_hasGoneThroughClouds)
 				{
 					m_hasGoneThroughClouds = true;
-					SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.goingThroughClouds, 1f, 1f, false);
+					AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.goingThroughClouds, 1f, 1f, false);
 				}
 
 				// Thrust is applied along the rocket's forward axis, scaled down by 100.
@@ -461,7 +461,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		RB.isKinematic = true;
 		RB.useGravity = false;
 
-		Vector3 landPos = SingletonBehaviour<IngamePlanet>.Instance.LandNode.position;
+		Vector3 landPos = IngamePlanet.Instance.LandNode.position;
 		var startPos = transform.position;
 
 		float time = 0f;
@@ -483,7 +483,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		}
 
 		HasReachedMarsParachutePosition = true;
-		SingletonBehaviour<RocketEffects>.Instance.OpenParachute();
+		RocketEffects.Instance.OpenParachute();
 	}
 
 	#endregion

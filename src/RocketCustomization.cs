@@ -14,7 +14,7 @@ public class RocketCustomization : SingletonBehaviour<RocketCustomization>
 	public void AssignItem (CustomizationItem item)
 	{
 		SaveData.SaveLastUsedCustomizationItem(item);
-		SingletonBehaviour<Rocket>.Instance.InitializeEngines(item);
+		Rocket.Instance.InitializeEngines(item);
 	}
 
 	public CustomizationItem GetRandomLockedItem()

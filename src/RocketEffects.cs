@@ -70,8 +70,8 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		TrailEffectVariables.SetTrailVisible(false);
 		// Engines[Count-1] is the top engine. This relies on Rocket.Awake having already built the
 		// stack.
-		m_iceParticleParent.position = SingletonBehaviour<Rocket>.Instance.Engines[SingletonBehaviour<Rocket>.Instance.Engines.Count - 1].transform.position;
-		m_constructParticleParent.position = SingletonBehaviour<Rocket>.Instance.Engines[SingletonBehaviour<Rocket>.Instance.Engines.Count - 1].transform.position;
+		m_iceParticleParent.position = Rocket.Instance.Engines[Rocket.Instance.Engines.Count - 1].transform.position;
+		m_constructParticleParent.position = Rocket.Instance.Engines[Rocket.Instance.Engines.Count - 1].transform.position;
 		PrewarmEngineExplosions();
 		PrewarmGenericExplosions();
 	}
@@ -89,14 +89,14 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		{
 			return;
 		}
-		float scale = SingletonBehaviour<Rocket>.Instance.Engine.ThrusterScale;
+		float scale = Rocket.Instance.Engine.ThrusterScale;
 		m_thrusterParent.localScale = new Vector3(scale, scale, scale);
 	}
 
 	public void InstantiateTutorialObj(Vector3 pos)
 	{
 		m_tutorialObject = GameObject.Instantiate(m_tutorialPrefab, pos, Quaternion.identity);
-		m_tutorialObject.transform.parent = SingletonBehaviour<Rocket>.Instance.transform;
+		m_tutorialObject.transform.parent = Rocket.Instance.transform;
 	}
 
 	public void DeleteTutorial()
@@ -138,12 +138,12 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 	private void EffectPositions()
 	{
 		// Flame follows the stage only while the rocket is alive and has a current engine.
-		if (!SingletonBehaviour<Rocket>.Instance.Alive || SingletonBehaviour<Rocket>.Instance.Engine == null)
+		if (!Rocket.Instance.Alive || Rocket.Instance.Engine == null)
 		{
 			return;
 		}
-		Transform scaleable = SingletonBehaviour<Rocket>.Instance.Engine.m_scaleable;
-		float height = SingletonBehaviour<Rocket>.Instance.Engine.m_height;
+		Transform scaleable = Rocket.Instance.Engine.m_scaleable;
+		float height = Rocket.Instance.Engine.m_height;
 
 		// The exhaust point is the scaleable's far end along its local -z. Its distance is
 		// m_height times the current z scale, so it tracks the shrinking stage.
@@ -163,8 +163,8 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		m_thrusterParent.gameObject.SetActive( false);
 		TrailEffectVariables.TrailGlow.SetActive(false);
 
-		SingletonBehaviour<CameraFollow>.Instance.Shake(0.7f, 0.97f, 3);
-		SingletonBehaviour<ExplosionFlash>.Instance.Flash();
+		CameraFollow.Instance.Shake(0.7f, 0.97f, 3);
+		ExplosionFlash.Instance.Flash();
 
 		int deadPeople = ResourceManager.CurrentPeopleInRocket;
 		// The people count is clamped to 0–100 so it fits the burst's short count. With no people,
@@ -174,7 +174,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 			return;
 
 		int chosenScream = Random.Range(0, m_peopleDeadClips.Length);
-		SingletonBehaviour<AudioManager>.Instance.PlaySFX(m_peopleDeadClips[chosenScream], 1f, 1f, true);
+		AudioManager.Instance.PlaySFX(m_peopleDeadClips[chosenScream], 1f, 1f, true);
 
 		var emission = m_peopleParticles.emission;
 
@@ -195,7 +195,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 
 		if (GameManager.State == GameState.GameOver)
 		{
-			SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.smallExplosion, 0.2f, 1f, false);
+			AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.smallExplosion, 0.2f, 1f, false);
 		}
 	}
 
@@ -255,14 +255,14 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 	{
 		// The rocket stops moving and the current stage is hidden. The parachute then spawns at
 		// the bottom stage's position.
-		SingletonBehaviour<Rocket>.Instance.RB.isKinematic = true;
-		SingletonBehaviour<Rocket>.Instance.Engine.gameObject.SetActive( false );
+		Rocket.Instance.RB.isKinematic = true;
+		Rocket.Instance.Engine.gameObject.SetActive( false );
 		FlameEffectVariables.ParticleBasicFlame.gameObject.SetActive(false);
 
-		Vector3 pos = SingletonBehaviour<Rocket>.Instance.Engines[0].transform.position;
+		Vector3 pos = Rocket.Instance.Engines[0].transform.position;
 		GameObject.Instantiate(m_parachutePrefab, pos, Quaternion.identity);
 
-		SingletonBehaviour<AudioManager>.Instance.StopCapsuleFallLoop();
+		AudioManager.Instance.StopCapsuleFallLoop();
 	}
 
 	public void StartBasicFlameScale( float time )

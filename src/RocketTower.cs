@@ -33,7 +33,7 @@ public class RocketTower : SingletonBehaviour<RocketTower>
 		// Tower size grows linearly with the number of stages. For example, 5 stages with a
 		// multiplier of 0.2 gives a scale of 1.
 		float scale =
-			SingletonBehaviour<Rocket>.Instance.Engines.Count * m_scaleMultiplier;
+			Rocket.Instance.Engines.Count * m_scaleMultiplier;
 		transform.localScale = new Vector3(scale, scale, scale);
 
 		for (int i = 0; i < m_bridges.Length; i++)

@@ -334,7 +334,7 @@ public static class SaveData
     {
         // Matched by name. If nothing matches, the first item is returned, so Items must not be
         // empty.
-        foreach (CustomizationItem item in SingletonBehaviour<RocketCustomization>.Instance.Items)
+        foreach (CustomizationItem item in RocketCustomization.Instance.Items)
         {
             if (item.Name == PlayerPrefs.GetString("LastUsedItem"))
             {
@@ -342,7 +342,7 @@ public static class SaveData
             }
         }
 
-        return SingletonBehaviour<RocketCustomization>.Instance.Items[0]; // Default item.
+        return RocketCustomization.Instance.Items[0]; // Default item.
     }
 
     // Save that the player has the item.
@@ -362,7 +362,7 @@ public static class SaveData
     public static bool HasPlayerGotAllCustomizationItems()
     {
         // An empty item list counts as all owned.
-        foreach (var item in SingletonBehaviour<RocketCustomization>.Instance.Items)
+        foreach (var item in RocketCustomization.Instance.Items)
         {
             if (!OwnsCustomizationItem(item))
             {

@@ -10,6 +10,6 @@ public class ScoreDisplay : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        m_text.text = (SingletonBehaviour<GameManager>.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier).ToString();
+        m_text.text = (GameManager.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier).ToString();
     }
 }

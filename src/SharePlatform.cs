@@ -123,11 +123,11 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         // Mars leaves it empty before the hashtag.
         string shareText = string.Empty;
 
-        if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.NoRecord)
+        if (GameManager.Instance.EndReason == GameManager.EndSituation.NoRecord)
             shareText = RandomNoRecordText();
-        else if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.NewRecord)
+        else if (GameManager.Instance.EndReason == GameManager.EndSituation.NewRecord)
             shareText = RandomNewRecordText();
-        else if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
+        else if (GameManager.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
         {
             if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
                 shareText = RandomMarsText();

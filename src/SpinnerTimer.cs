@@ -24,7 +24,7 @@ public class SpinnerTimer : MonoBehaviour
 
     public static void InitializeTime()
     {
-        float passedTime = SingletonBehaviour<TimeManager>.Instance.SecondsSinceSuspend;
+        float passedTime = TimeManager.Instance.SecondsSinceSuspend;
         // Takes the saved time left, or 4 hours (14400 s) if none is saved, and subtracts the time
         // spent away.
         float cachedTimeToSpin = PlayerPrefs.GetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);

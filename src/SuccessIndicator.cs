@@ -30,7 +30,7 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
     {
         HideAll();
         float thresholdMultiplier = 1;
-        int engineCount = SingletonBehaviour<Rocket>.Instance.Engines.Count;
+        int engineCount = Rocket.Instance.Engines.Count;
         // With 10 or more engines every perfect threshold doubles, e.g. 0.1 becomes 0.2. The 0.3
         // bound for "good" does not change.
         if (engineCount >= 10)
@@ -42,7 +42,7 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
             if (m_perfectsInRow >= 1)
                 m_perfectPitch += 0.08333f;
 
-            SingletonBehaviour<AudioManager>.Instance.PlayPerfect(m_perfectPitch);
+            AudioManager.Instance.PlayPerfect(m_perfectPitch);
 
             // Add to counter
             m_perfectsInRow++;
@@ -52,22 +52,22 @@ public class SuccessIndicator : SingletonBehaviour<SuccessIndicator>
             {
                 // Highest accuracy
                 m_textPerfect3.SetActive(true);
-                SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.perfect03, 0.75f, 1f);
-                SingletonBehaviour<CameraFollow>.Instance.Shake(0.5f, 0.95f, 2);
+                AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.perfect03, 0.75f, 1f);
+                CameraFollow.Instance.Shake(0.5f, 0.95f, 2);
             }
             else if (scale < Constants.PerfectScale2 * thresholdMultiplier)
             {
                 // Medium accuracy
                 m_textPerfect2.SetActive(true);
-                SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.perfect02, 0.75f, 1f);
-                SingletonBehaviour<CameraFollow>.Instance.Shake(0.1f, 0.9f, 2);
+                AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.perfect02, 0.75f, 1f);
+                CameraFollow.Instance.Shake(0.1f, 0.9f, 2);
             }
             else
             {
                 // Lower accuracy
                 m_textPerfect1.SetActive(true);
-                SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.perfect01, 0.75f, 1f);
-                SingletonBehaviour<CameraFollow>.Instance.Shake(0.03f, 0.9f, 2);
+                AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.perfect01, 0.75f, 1f);
+                CameraFollow.Instance.Shake(0.03f, 0.9f, 2);
             }
         }
         else if (scale < 0.3f)

@@ -76,9 +76,9 @@ public class TimeManager : SingletonBehaviour<TimeManager>
             }
 
             // Show Welcome Panal
-            if (SingletonBehaviour<IngameUIManager>.Instance != null)
+            if (IngameUIManager.Instance != null)
             {
-                SingletonBehaviour<IngameUIManager>.Instance.ShowWelcomePage();
+                IngameUIManager.Instance.ShowWelcomePage();
             }
         }
     }
