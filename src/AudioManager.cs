@@ -64,13 +64,14 @@ public class AudioManager : SingletonBehaviour<AudioManager>
         else
         {
             // PlayOneShot cannot loop, so each looping clip gets its own source. It is not stored,
-            // and a SetAudioState call made before it existed does not mute it.
+            // so it takes the saved sound setting itself.
             var go = new GameObject("aSource");
             var specificSource = go.AddComponent<AudioSource>();
             specificSource.clip = clip;
             specificSource.volume = volume;
             specificSource.pitch = pitch;
             specificSource.loop = true;
+            specificSource.mute = !SaveData.AudioEnabled();
             specificSource.Play();
         }
     }

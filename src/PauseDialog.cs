@@ -9,6 +9,8 @@ public class PauseDialog : MonoBehaviour
     public GameObject m_content;
     public GameObject m_pauseButton;
 
+    private bool m_inputWasEnabled;
+
     void OnEnable()
     {
         TimeManager.OnApplicationPaused += Pause;
@@ -23,6 +25,11 @@ public class PauseDialog : MonoBehaviour
     {
         if (GameManager.State == GameState.Flying || GameManager.State == GameState.InCountdown)
         {
+            // Kept from the first pause only, so a second one does not overwrite it with false.
+            if (!m_content.activeSelf)
+            {
+                m_inputWasEnabled = UserInput.InputEnabled;
+            }
             UserInput.SetInput(false);
             m_content.SetActive(true);
             Time.timeScale = 0;
@@ -33,7 +40,9 @@ public class PauseDialog : MonoBehaviour
 
     public void Unpause()
     {
-        UserInput.SetInput(true);
+        // Input comes back as it was, or on if the ignition started the first stage in the frame
+        // of the pause, so taps stay off until that stage starts.
+        UserInput.SetInput(m_inputWasEnabled || UserInput.InputEnabled);
         m_content.SetActive(false);
         Time.timeScale = 1;
         IngameUIManager.Instance.BackButtonAction = Pause;

@@ -82,8 +82,9 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
 
         AudioManager.Instance.PlaySFX(m_appearAudio);
 
-        // Back goes to Close while the wheel is open; Close restores the default.
-        IngameUIManager.Instance.BackButtonAction = Close;
+        // Back goes to Close while the wheel is open and its close button shows, so a spin or
+        // an uncollected prize is not thrown away; Close restores the default.
+        IngameUIManager.Instance.BackButtonAction = () => { if (m_buttonClose.activeSelf) Close(); };
     }
 
     /// <summary>
@@ -211,8 +212,8 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
             return;
         }
 
-        // Callbacks are cleared with RemoveCallbacks in both result handlers so they do not pile
-        // up on repeat ads.
+        // Both result handlers remove these two again so they do not pile up on repeat ads; the
+        // game-over page's own handlers stay.
         AdManager.OnRewardedAdSuccess += OnVideoSuccess;
         AdManager.OnRewardedAdFailed += OnVideoFailed;
         // Game audio is muted during the ad and turned back on afterwards only if the player's
@@ -233,7 +234,8 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
             InitializeState(Spinner.State.WaitingForMultiplierSpin);
         }
 
-        AdManager.RemoveCallbacks();
+        AdManager.OnRewardedAdSuccess -= OnVideoSuccess;
+        AdManager.OnRewardedAdFailed -= OnVideoFailed;
         // Zeroes the timer after an ad-bought spin.
         SpinnerTimer.SetTimerToZero();
 
@@ -247,7 +249,8 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
     {
         m_adResult.SetActive(true);
 
-        AdManager.RemoveCallbacks();
+        AdManager.OnRewardedAdSuccess -= OnVideoSuccess;
+        AdManager.OnRewardedAdFailed -= OnVideoFailed;
         if(SaveData.AudioEnabled())
         {
             AudioManager.SetAudioState(true);
@@ -280,6 +283,11 @@ public class SpinnerPage : SingletonBehaviour<SpinnerPage>
         m_swipeTutorial.SetActive(false);
 
         m_animator.Play(m_disappearClip.name);
+        // A second close stops the first, so Open has only one routine to stop.
+        if (m_closeRoutine != null)
+        {
+            StopCoroutine(m_closeRoutine);
+        }
         m_closeRoutine = StartCoroutine(CloseSequence());
 
         IngameUIManager.Instance.SetDefaultBackButtonAction();

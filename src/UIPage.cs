@@ -29,6 +29,11 @@ public class UIPage : MonoBehaviour
 
     public virtual void Close()
     {
+        // A second close stops the first hide, so Open has only one routine to stop.
+        if (m_hideRoutine != null)
+        {
+            StopCoroutine(m_hideRoutine);
+        }
         m_hideRoutine = StartCoroutine(WaitAndHide());
 
         // The back button is reset at once, while the content only hides once the animation ends.

@@ -36,7 +36,8 @@ public class AdsStoreSettingsTests
         using (var play = new Play(prefs: "i|EngineCount|7\ni|TutorialShown|1\n"))
         {
             Assert.Contains("FreeSpinText: FREE SPIN!", play.Run("wait 2\ntexts"));
-            int prize = Number(play.Run("click SpinnerOpenButton\nwait 1.5\nswipe right\nwait 8\ntexts"), "SpinnerPrizeText");
+            // The back key does not close the page while the wheel spins.
+            int prize = Number(play.Run("click SpinnerOpenButton\nwait 1.5\nswipe right\nwait 1\nkey Escape\nwait 7\ntexts"), "SpinnerPrizeText");
             string bonus = play.Run("click ButtonActivateSpinThroughVideo\nwait 1.5\nswipe left\nwait 8\ntexts");
             Assert.Contains("rewarded video; it is watched to the end", bonus);
             int total = Number(bonus, "SpinnerPrizeText");
@@ -47,6 +48,8 @@ public class AdsStoreSettingsTests
             SoundIs(true);
             Assert.Equal(14400f, PlayerPrefs.GetFloat("SpinnerTimeLeft"));
             Assert.Contains("SpinnerHoursText: 3", play.Run("click SpinnerOpenButton\nwait 1\ntexts"));
+            // Closed twice and reopened at once, the page stays open.
+            Assert.Contains("SpinnerHoursText: 3", play.Run("click ButtonCloseSpinnerPage\nclick ButtonCloseSpinnerPage\nclick SpinnerOpenButton\nwait 1\ntexts"));
         }
     }
 
@@ -79,26 +82,31 @@ public class AdsStoreSettingsTests
     public void EveryThirdGameOverOffersTheRewardedVideo()
     {
         FreshAdCounts();
-        using (var play = new Play(prefs: "i|TutorialShown|1\n"))
+        using (var play = new Play(prefs: "i|TutorialShown|1\ni|LaunchCountEarth|6\n"))
         {
             string two = play.Run("wait 2\n" + Crash + "texts\n" + Restart + Crash + "texts\n" + Restart);
             Assert.Contains("Heyzap: would show a banner at the bottom", two);
             Assert.DoesNotContain("RewardText", two);
 
+            // A spinner video that found no ad leaves the game-over page's own handlers in place.
+            Heyzap.HZIncentivizedAd.Fetched = false;
+            play.Run("click SpinnerOpenButton\nwait 1.5\nswipe right\nwait 8\nclick ButtonActivateSpinThroughVideo\n"
+                + "click ButtonCloseSpinnerAdResult\nclick SpinnerButtonCollect\nwait 1");
             int shown = Heyzap.HZInterstitialAd.InterstitialsShown;
             int reward = ResourceManager.GetAdRewardCoinAmount();
             Assert.Contains("RewardText: " + reward, play.Run(Crash + "texts"));
             Assert.Equal(shown + 1, Heyzap.HZInterstitialAd.InterstitialsShown);
 
             int coins = SaveData.GetCoinAmount();
-            Assert.Contains("AdResultText: " + reward + " coins received!", play.Run("click ButtonShowRewardedVideo\ntexts"));
-            Assert.Equal(coins + reward, SaveData.GetCoinAmount());
+            string none = play.Run("click ButtonShowRewardedVideo\ntexts");
+            Assert.Contains("AdResultText: Wait and try again!", none);
+            Assert.Equal(coins, SaveData.GetCoinAmount());
             SoundIs(true);
 
-            Heyzap.HZIncentivizedAd.Fetched = false;
-            string none = play.Run("click ButtonCloseAdResult\nclick ButtonShowRewardedVideo\ntexts");
-            Assert.Contains("AdResultText: Wait and try again!", none);
+            Heyzap.HZIncentivizedAd.Fetch();
+            Assert.Contains("AdResultText: " + reward + " coins received!", play.Run("click ButtonCloseAdResult\nclick ButtonShowRewardedVideo\ntexts"));
             Assert.Equal(coins + reward, SaveData.GetCoinAmount());
+            SoundIs(true);
         }
     }
 
@@ -165,7 +173,9 @@ public class AdsStoreSettingsTests
             Assert.Contains("AudioOffText: SOUND OFF", page);
             SoundIs(false);
 
-            play.Run("click SocialButtonSignin\nwait 3");
+            // The passengers' looping scream at the crash takes the setting too.
+            play.Run("click SocialButtonSignin\nwait 3\nclick ButtonCloseSettings\nwait 1\n" + Crash);
+            SoundIs(false);
             Program.Start(play.Data, RuntimePlatform.Android, 1);
             string again = play.Run("wait 2\nclick ButtonOpenSettings\nwait 1\nclick SocialButtonSignin\nclick SocialButtonAchievements\ntexts");
             Assert.Contains("no active element named SocialButtonSignin", again);

@@ -149,8 +149,8 @@ public class PlanetTests
             Assert.Contains("CurrentRankTitleText: 管理员\n  CurrentRankNumberText: 4\n  RankItemRequirementText: 300", page);
             Assert.Contains("RankItemTitleText: 几乎伦\n  RankItemNumberText: 10\n  RankItemRequirementText: 10000", page);
 
-            // Reopened while its close is still animating, the page stays open.
-            string reopened = play.Run("click ButtonCloseRankPage\nclick ButtonOpenRankPage\nwait 1\ntexts");
+            // Reopened while its closes (a double tap) are still animating, the page stays open.
+            string reopened = play.Run("click ButtonCloseRankPage\nclick ButtonCloseRankPage\nclick ButtonOpenRankPage\nwait 1\ntexts");
             Assert.Equal(10, Count(reopened, "RankItemRequirementText"));
         }
     }

@@ -106,12 +106,14 @@ public class StartFlightTests
     {
         using (var play = new Play())
         {
-            string flight = play.Run("wait 2\nclick ButtonStartIgnition\nwait 4\nkey Escape");
+            // Paused in the ignition's run-up: a tap after the resume waits for the first stage.
+            string flight = play.Run("wait 2\nclick ButtonStartIgnition\nwait 3.1\nkey Escape");
             float height = Rocket.Instance.transform.position.y;
             play.Run("wait 1");
             Assert.Equal(height, Rocket.Instance.transform.position.y);
-            play.Run("key Escape\nwait 0.5");
+            play.Run("key Escape\ntap\nwait 0.5");
             Assert.NotEqual(height, Rocket.Instance.transform.position.y);
+            Assert.Equal(5, Rocket.Instance.Engines.Count);
 
             Program.Start(play.Data, RuntimePlatform.Android, 1);
             string menu = play.Run("wait 2\nkey Escape\ntexts");
