@@ -6,8 +6,7 @@ public class ButtonClickAudio : MonoBehaviour
     private void Start()
     {
         // Requires a Button on the same object; without one, Start throws.
-        Button b = GetComponent<Button>();
-        b.onClick.AddListener(PlayClickAudio);
+        GetComponent<Button>().onClick.AddListener(PlayClickAudio);
     }
 
     private void PlayClickAudio()

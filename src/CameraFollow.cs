@@ -101,11 +101,9 @@ public class CameraFollow : SingletonBehaviour<CameraFollow> {
 
             float smoothTime = Mathf.SmoothStep(0f, 1f, time);
 
-            Vector3 pos = Vector3.Lerp(startPos, endPos, smoothTime);
-            transform.position = pos;
+            transform.position = Vector3.Lerp(startPos, endPos, smoothTime);
 
-            Quaternion rot = Quaternion.Lerp(startRot, endRot, smoothTime);
-            transform.rotation = rot;
+            transform.rotation = Quaternion.Lerp(startRot, endRot, smoothTime);
 
             time += Time.deltaTime / moveTime;
             yield return null;

@@ -69,7 +69,7 @@ public class Engine : MonoBehaviour {
         m_perfectObj.SetActive(false);
 
         //Instatiates the blown out trail
-        m_blownOutTrail = Instantiate(m_blownOutTrailPrefab.gameObject, GetBoundsBottomPosition(), Quaternion.identity);
+        m_blownOutTrail = Instantiate(m_blownOutTrailPrefab, GetBoundsBottomPosition(), Quaternion.identity);
         m_blownOutTrail.transform.parent = transform;
         m_blownOutTrail.SetActive(false);
 
@@ -79,8 +79,7 @@ public class Engine : MonoBehaviour {
         //If there is a panel animator, it means that the engine has panels and will open
         //that's why on first time we must scale it  to cero
         if (m_panelAnimator != null) { 
-            scale = new Vector3(0f, 1f, 1f);
-            m_panelAnimator.transform.localScale = scale;
+            m_panelAnimator.transform.localScale = new Vector3(0f, 1f, 1f);
         }
     }
 
@@ -264,9 +263,8 @@ public class Engine : MonoBehaviour {
 
         Vector3 pos = bounds.center;
         pos.y -= bounds.extents.y;
-        bounds.center = pos;
 
-        return bounds.center;
+        return pos;
     }
 
     void Update() {

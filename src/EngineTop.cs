@@ -24,7 +24,7 @@ public class EngineTop : MonoBehaviour {
         m_animator = GetComponentInChildren<Animation>();
         // Runs in Start rather than Awake so MeshRenderers is already filled when the trail is
         // placed at the bounds bottom.
-        m_blownOutTrail = Instantiate(m_blownOutTrailPrefab.gameObject, GetBoundsBottomPosition(), Quaternion.identity);
+        m_blownOutTrail = Instantiate(m_blownOutTrailPrefab, GetBoundsBottomPosition(), Quaternion.identity);
         m_blownOutTrail.transform.parent = transform;
         m_blownOutTrail.SetActive(false);
     }
@@ -147,7 +147,6 @@ public class EngineTop : MonoBehaviour {
         }
         Vector3 bottom = bounds.center;
         bottom.y -= bounds.extents.y;
-        bounds.center = bottom;
-        return bounds.center;
+        return bottom;
     }
 }

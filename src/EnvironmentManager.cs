@@ -12,8 +12,7 @@ public class EnvironmentManager : SingletonBehaviour<EnvironmentManager> {
     /// fails.
     /// </summary>
     private void Start() {
-        int maxEnvironments = m_environments.Length;
-        int randomIndex = Random.Range(0, maxEnvironments);
+        int randomIndex = Random.Range(0, m_environments.Length);
 
         for (int i = 0; i < m_environments.Length; ++i) {
             m_environments[i].SetActive(false);
@@ -26,8 +25,7 @@ public class EnvironmentManager : SingletonBehaviour<EnvironmentManager> {
     }
 
     public void SetMarsLight() {
-        Vector3 temp = new Vector3(-37f, 63f, 13f);
-        m_light.eulerAngles = temp;
+        m_light.eulerAngles = new Vector3(-37f, 63f, 13f);
     }
 
     public void SetExtraPlanets() {

@@ -118,8 +118,8 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet> {
     /// radius of the centre can speak.
     /// </summary>
     void InstantiatePerson() {
-        Vector3 bottomLeft = new Vector3(m_peopleArea.bounds.min.x, m_peopleArea.bounds.min.y, m_peopleArea.bounds.min.z);
-        Vector3 topRight = new Vector3(m_peopleArea.bounds.max.x, m_peopleArea.bounds.max.y, m_peopleArea.bounds.max.z);
+        Vector3 bottomLeft = m_peopleArea.bounds.min;
+        Vector3 topRight = m_peopleArea.bounds.max;
 
         Vector3 spawnPos = new Vector3(Random.Range(bottomLeft.x, topRight.x), Random.Range(bottomLeft.y, topRight.y), Random.Range(bottomLeft.z, topRight.z));
 

@@ -48,19 +48,15 @@ public class Ranks : MonoBehaviour {
     // Holt den gewünschten Rang durch den Planeten der gleichlautet.
     public static Rank GetRankFromPlanet(Planet.Type planet)
     {
-        int peopleAmount = 0;
-
         // The Earth rank comes from colonists on Mars, and the Mars rank from colonists on Europa.
         // Any other type logs a warning and returns null.
         switch (planet)
         {
             case (Planet.Type.Earth):
-                peopleAmount = ResourceManager.CurrentPeopleInMars;
-                return GetRankFromLibrary(LibraryMars, peopleAmount);
+                return GetRankFromLibrary(LibraryMars, ResourceManager.CurrentPeopleInMars);
 
             case (Planet.Type.Mars):
-                peopleAmount = ResourceManager.CurrentPeopleInEuropa;
-                return GetRankFromLibrary(LibraryEuropa, peopleAmount);
+                return GetRankFromLibrary(LibraryEuropa, ResourceManager.CurrentPeopleInEuropa);
         }
 
         Debug.LogWarning("Didn't find Rank!");

@@ -442,9 +442,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		int lastIndex = Engines.Count - 1;
 
 		// Midpoint between the bottom and the top engine.
-		Vector3 position = (Engines[0].transform.position + Engines[lastIndex].transform.position) / 2f;
-
-		return position;
+		return (Engines[0].transform.position + Engines[lastIndex].transform.position) / 2f;
 	}
 
 	public void MoveToMars()

@@ -41,10 +41,9 @@ public class SpinnerEffects : MonoBehaviour
         // flash never ends.
         while(timer <= 1.0f)
         {
-            Color c = m_flashGradient.Evaluate(timer);
             // Reading .material creates a per-renderer material instance instead of editing the
             // shared one.
-            m_flashMeshRenderer.material.color = c;
+            m_flashMeshRenderer.material.color = m_flashGradient.Evaluate(timer);
 
             timer += Time.deltaTime / m_flashFadeTime;
             yield return null;

@@ -121,8 +121,7 @@ public class SpinnerRing : MonoBehaviour
         rot %= 360f;
 
         // Convert
-        int index = Mathf.CeilToInt(rot / 45);
-        return index;
+        return Mathf.CeilToInt(rot / 45);
     }
 
     public bool ValidForTickAudio()
