@@ -65,8 +65,8 @@ public class ButtonAddPiece : MonoBehaviour
             // The price is read before the engine count goes up, so the price charged is for this
             // piece.
             ResourceManager.DeductCoins(ResourceManager.GetNextPiecePrice());
-            int currentPiece = SaveData.GetEngineCount();
-            SaveData.SaveEngineCount(currentPiece + 1);
+            int engineCount = SaveData.GetEngineCount();
+            SaveData.SaveEngineCount(engineCount + 1);
 
             ExplosionFlash.Instance.Flash();
             Rocket.Instance.InitializeEngines(SaveData.GetLastUsedCustomizationItem());

@@ -14,9 +14,9 @@ public class ExtraPlanet : MonoBehaviour {
     /// score of 0 leaves it where it began.
     /// </summary>
     public void Place() {
-        Vector3 temp = transform.position;
-        temp.y = GameManager.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier * m_heightMultiplier;
-        temp.y = Mathf.Clamp(temp.y, m_startHeight, Mathf.Infinity);
-        transform.position = temp;
+        Vector3 position = transform.position;
+        position.y = GameManager.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier * m_heightMultiplier;
+        position.y = Mathf.Clamp(position.y, m_startHeight, Mathf.Infinity);
+        transform.position = position;
     }
 }

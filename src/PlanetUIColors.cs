@@ -7,8 +7,8 @@ public class PlanetUIColors {
 	public Color Base;
 	public Color Shadow;
 
-	public PlanetUIColors(Color b, Color s) {
-		Base = b;
-		Shadow = s;
+	public PlanetUIColors(Color baseColor, Color shadowColor) {
+		Base = baseColor;
+		Shadow = shadowColor;
     }
 }

@@ -296,10 +296,10 @@ public class ResourceManager : SingletonBehaviour<ResourceManager>
 
         // Each planet is truncated on its own. E.g. 1000 on Europa gives the Mars rate of 8.33333
         // per second; 3600 s yields 29999, not 30000.
-        int coins = (int)(earthCpS * secondsSinceClose);
+        int earthCoins = (int)(earthCpS * secondsSinceClose);
         int marsCoins = (int)(marsCpS * secondsSinceClose);
 
-        return coins + marsCoins;
+        return earthCoins + marsCoins;
     }
 
     public static int GetFuelStationPrice()

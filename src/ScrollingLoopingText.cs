@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ScrollingLoopingText : MonoBehaviour
 {
-    private RectTransform m_text;
+    private RectTransform m_textRect;
     private GameObject m_clone;
     public float m_scrollSpeed;
     private bool m_holding;
@@ -29,14 +29,14 @@ public class ScrollingLoopingText : MonoBehaviour
         int randomChild = Random.Range(0, transform.childCount);
         m_childText = transform.GetChild(randomChild).GetComponent<Text>();
         m_childText.gameObject.SetActive(true);
-        m_text = m_childText.GetComponent<RectTransform>();
+        m_textRect = m_childText.GetComponent<RectTransform>();
 
-        m_clone = Instantiate(m_text.gameObject);
+        m_clone = Instantiate(m_textRect.gameObject);
         RectTransform cloneRect = m_clone.GetComponent<RectTransform>();
         // The clone is a child of the text, so it moves along with it one text height lower.
-        cloneRect.SetParent(m_text);
-        cloneRect.position = m_text.position;
-        cloneRect.anchoredPosition = new Vector2(0, -m_text.rect.height);
+        cloneRect.SetParent(m_textRect);
+        cloneRect.position = m_textRect.position;
+        cloneRect.anchoredPosition = new Vector2(0, -m_textRect.rect.height);
         cloneRect.anchorMin = new Vector2(0.5f, 0.5f);
         cloneRect.localScale = Vector3.one;
 
@@ -55,14 +55,14 @@ public class ScrollingLoopingText : MonoBehaviour
 
     private IEnumerator Scroll()
     {
-        float height = m_text.rect.height;
-        Vector3 startPos = m_text.anchoredPosition;
+        float height = m_textRect.rect.height;
+        Vector3 startPos = m_textRect.anchoredPosition;
 
         float scrollPos = 0;
         while (true)
         {
             // Set position
-            m_text.anchoredPosition = new Vector3(startPos.x, -scrollPos % height, 0);
+            m_textRect.anchoredPosition = new Vector3(startPos.x, -scrollPos % height, 0);
 
             // Scroll
             if (m_holding)
