@@ -77,8 +77,8 @@ public class CustomizationPage : UIPage
         float scrollTime = 0.5f;
 
         float timer = 0.0f;
-        // The first frame is set to 0 (bottom), but the lerp starts from 0.25, so the view jumps
-        // to a quarter before easing to the top.
+        // The 0 (bottom) is replaced before the first frame by the lerp, which starts from 0.25,
+        // so the view starts at a quarter and eases to the top.
         m_scrollRect.verticalNormalizedPosition = 0.0f;
         float to = 1.0f;
 

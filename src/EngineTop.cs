@@ -63,8 +63,8 @@ public class EngineTop : MonoBehaviour {
         StartCoroutine(ExplodeSequence());
         RocketEffects.Instance.GenerateEngineExplosion(transform.position);
 
-        // Orients along the rocket's forward axis at the moment of the blast, before
-        // ExplodeSequence applies its first frame.
+        // Orients along the rocket's forward axis at the moment of the blast. ExplodeSequence has
+        // already run up to its first yield, so this replaces the rotation it set.
         transform.rotation = Quaternion.LookRotation(Rocket.Instance.transform.forward, Vector3.up);
     }
 

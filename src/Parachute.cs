@@ -83,8 +83,8 @@ public class Parachute : MonoBehaviour {
         if (Rocket.Instance.HasReachedMarsParachutePosition) {
 
             float distance = (transform.position - IngamePlanet.Instance.transform.position).magnitude;
-            // Landing on a planet sets LandedOnPlanet before Land, because Land reads
-            // LandedOnEarth to choose whether to show buttons.
+            // A landing on the target planet leaves LandedOnEarth false, so Land shows the planet
+            // buttons.
             if (distance < m_distanceToPlanetForLanding) {
                 GameManager.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
                 Land();

@@ -63,7 +63,7 @@ public static class SaveData
 
             case (Planet.Type.Mars):
                 // Mars stores the score scaled by ScoreMultiplier and truncated, and compares that
-                // same scaled value. Score 150 with multiplier 2 saves 300.
+                // same scaled value. Score 150 with multiplier 3 saves 450.
                 if ((int) (score * GameManager.CurrentPlanet.ScoreMultiplier) > GetBestScore())
                 {
                     PlayerPrefs.SetInt("BestScoreMars", (int) (score * GameManager.CurrentPlanet.ScoreMultiplier));
@@ -88,7 +88,7 @@ public static class SaveData
         return 0;
     }
 
-    // Unlock Mars when the player survived the Earths countdown.
+    // Remember that the player has reached Mars, so its welcome shows once.
     public static void SetAccessedMarsBefore()
     {
         PlayerPrefsX.SetBool("HasAccessedMarsBefore", true);
@@ -239,7 +239,7 @@ public static class SaveData
         return PlayerPrefs.GetFloat(m_launchCooldownPrefix + planet, 0);
     }
     
-    // Save the prices of the rocket on all planets.
+    // Save the People price in rocket on all planets.
     public static void SavePeoplePriceInRocket(Planet.Type planet, int amount)
     {
         PlayerPrefs.SetInt("PeoplePriceInRocket" + planet, amount);

@@ -37,7 +37,7 @@ public class SpinnerEffects : MonoBehaviour
         SetFlashEnabled(true);
         
         float timer = 0f;
-        // The timer reaches 1 after m_flashFadeTime seconds; zero or less never advances and the
+        // The timer reaches 1 after m_flashFadeTime seconds; below zero it runs backwards and the
         // flash never ends.
         while(timer <= 1.0f)
         {

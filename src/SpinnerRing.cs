@@ -110,7 +110,7 @@ public class SpinnerRing : MonoBehaviour
 
     /// <summary>
     /// The 22.5-degree offset centres each 45-degree slot on its index. 0° gives 1, 30° gives 2,
-    /// and 340° gives 8, so the result runs 1..8, or 0 at an offset angle of exactly 0.
+    /// and 315° gives 8, so the result runs 1..8, or 0 at an offset angle of exactly 0.
     /// </summary>
     public int GetPrizeIndex()
     {
