@@ -38,8 +38,6 @@ namespace UnityEngine
             m_oneShotEnd = 0f;
         }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip != null) m_oneShotEnd = Math.Max(m_oneShotEnd, EndOf(clip));

@@ -144,13 +144,13 @@ namespace UnityEngine
                 foreach (var co in s_coroutines) if (co.m_owner == c) co.m_done = true;
         }
 
-        static MethodInfo Find(Type type, string method, int args)
+        static MethodInfo Find(Type type, string method, int argCount)
         {
-            if (s_methods.TryGetValue((type, method, args), out var m)) return m;
+            if (s_methods.TryGetValue((type, method, argCount), out var m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args);
-            return s_methods[(type, method, args)] = m;
+                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == argCount);
+            return s_methods[(type, method, argCount)] = m;
         }
 
         /// <summary>Sends a message as Unity does; an exception is logged and the frame goes on.</summary>

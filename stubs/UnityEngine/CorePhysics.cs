@@ -184,6 +184,5 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(origin, direction, out _, maxDistance, layerMask);
     }
 }

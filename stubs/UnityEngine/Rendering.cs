@@ -136,8 +136,6 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
         Color[] m_pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             this.format = format;

@@ -67,7 +67,6 @@ namespace UnityEngine.EventSystems
                 if (!s_current) s_current = FindObjectOfType<EventSystem>();
                 return s_current;
             }
-            set => s_current = value;
         }
 
         // Nothing is laid out, so the start says which UI object the pointer is over (null: none).
