@@ -380,8 +380,7 @@ static partial class Scenes
             UiHighlighter("HighlightMultiplier", spinner.transform, Spinner.Highlight.Multiplier),
             UiHighlighter("HighlightFull", spinner.transform, Spinner.Highlight.Full),
         };
-        // On the spinner's own object: the stand-in wakes a parent before its children count as
-        // active, so Spinner.Awake would not find the effects on a child.
+        // On the spinner's own object, where Spinner.Awake looks for it.
         var fx = spinner.gameObject.AddComponent<SpinnerEffects>();
         fx.m_flashMeshRenderer = Kit.Mesh("SpinnerFlash", fx.transform, Vector3.zero, Vector3.one);
         fx.m_flashMeshRenderer.gameObject.SetActive(false);

@@ -121,7 +121,7 @@ static partial class Scenes
     }
 
     /// <summary>A stage: its pivot at the bottom, a scaleable whose local z points up with its pivot
-    /// at the top, so the stage burns away from the bottom; the body is h tall on y.</summary>
+    /// at the top, so the stage burns away from the bottom; the body is height tall on y.</summary>
     static GameObject EnginePrefab(string name, float height, float width, Material perfect, GameObject trail)
     {
         return EngineHost.Asset(() =>

@@ -54,7 +54,7 @@ static partial class Scenes
             var screen = root.AddComponent<LoadingScreen>();
             screen.m_fadeTime = 0.5f;
             screen.m_image = Kit.Image("Fade", root.transform);
-            screen.m_image.color = new Color(0, 0, 0, 0);
+            screen.m_image.color = Color.clear;
             return root;
         });
     }

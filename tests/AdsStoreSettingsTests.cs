@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 11-14: spinner, ads on game over, no ads, settings.</summary>
+/// <summary>Spinner, ads on game over, no ads, settings.</summary>
 public class AdsStoreSettingsTests
 {
     const string Crash = "click ButtonStartIgnition\nwait 9\n";

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7, 8, 17 and 18: reaching a planet, changing planet, ranks and tutorials.</summary>
+/// <summary>Reaching a planet, changing planet, ranks and tutorials.</summary>
 public class PlanetTests
 {
     const string Seen = "i|TutorialShown|1\ni|MarsTutorialShown|1\n";

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: coins and prices, ranks, planet access and the ad intervals.</summary>
+/// <summary>The game's rules: coins and prices, ranks, planet access and the ad intervals.</summary>
 public class RulesTests
 {
     static void FreshSave(Planet.Type planet)

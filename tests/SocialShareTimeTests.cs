@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15, 16, 19 and the welcome page of job 1: social, share, pause and offline coins.</summary>
+/// <summary>Social, share, pause, offline coins and the welcome page.</summary>
 public class SocialShareTimeTests
 {
     const string Menu = "i|TutorialShown|1\ni|IsFirstLaunchTime|0\n";

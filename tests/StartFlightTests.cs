@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 4, 5 and 20: start, menu, a flight, a missed stage and the back key.</summary>
+/// <summary>Start, menu, a flight, a missed stage and the back key.</summary>
 public class StartFlightTests
 {
     const string GoodFlight = "click ButtonStartIgnition\nwait 5.65\ntap\nwait 3.4\ntap\nwait 3.4\ntap\nwait 3.4\ntap\nwait 3.4\ntap";
