@@ -62,7 +62,7 @@ public class ScrollingLoopingText : MonoBehaviour
         while (true)
         {
             // Set position
-            m_textRect.anchoredPosition = new Vector3(startPos.x, -scrollPos % height, 0);
+            m_textRect.anchoredPosition = new Vector3(startPos.x, scrollPos % height, 0);
 
             // Scroll
             if (m_holding)

@@ -173,6 +173,8 @@ public class MenuEconomyTests
             play.Run("click ButtonOpenCustomizationPage\nwait 1\nclick ButtonOpenGachaPage\nwait 1");
             var text = gacha.m_loopingText.GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.transform.parent == gacha.m_loopingText.transform);
             Assert.Equal(0, text.GetComponent<RectTransform>().anchoredPosition.x);
+            // It scrolls up, so the clone below it rises into its place before the loop starts over.
+            Assert.InRange(text.GetComponent<RectTransform>().anchoredPosition.y, 1f, 99f);
             play.Run("click ButtonCloseGachaPage\nwait 1\nclick ButtonOpenGachaPage\nclick ButtonCloseGachaPage\nwait 1");
             Assert.True(gacha.m_camera.activeSelf);
 
